@@ -1,0 +1,206 @@
+using UnityEngine;
+
+public class Flower
+{
+    /// <summary>
+    /// Values are sequential, not single bits, so they cannot be OR-combined despite the Flags
+    /// attribute; Yellow equals Red|Orange.
+    /// </summary>
+    [System.Flags]
+    public enum Color
+    {
+        None = 0x0,
+        Red = 0x1,
+        Orange = 0x2,
+        Yellow = 0x3,
+        Green = 0x4,
+        Blue = 0x5,
+        Purple = 0x6,
+        Pink = 0x7,
+        White = 0x8
+    }
+
+    public string key;
+    public FlowerGroup group;
+    public Flower.Color primaryColor;
+    public Flower.Color secondaryColor;
+
+    /// <summary>
+    /// Base price per colour; White and None cost 0. GetCost sums primary and secondary, doubling
+    /// for Large or Special groups.
+    /// </summary>
+    private static int GetCostForColor(Flower.Color color)
+    {
+        switch (color)
+        {
+            case Flower.Color.Red:
+                return 0x19;
+            case Flower.Color.Orange:
+                return 100;
+            case Flower.Color.Yellow:
+                return 0x19;
+            case Flower.Color.Green:
+                return 50;
+            case Flower.Color.Blue:
+                return 0x19;
+            case Flower.Color.Purple:
+                return 100;
+            case Flower.Color.Pink:
+                return 0x19;
+        }
+        return 0;
+    }
+
+    public static Color32 GetColorForFlowerColor(Flower.Color color)
+    {
+        switch (color)
+        {
+            case Flower.Color.Red:
+                return new Color32(0xff, 0x0, 0x0, 0xff);
+            case Flower.Color.Orange:
+                return new Color32(0xff, 0x85, 0x0, 0xff);
+            case Flower.Color.Yellow:
+                return new Color32(0xff, 0xec, 0x0, 0xff);
+            case Flower.Color.Green:
+                return new Color32(0xbb, 0xff, 0x90, 0xff);
+            case Flower.Color.Blue:
+                return new Color32(0x0, 0xab, 0xff, 0xff);
+            case Flower.Color.Purple:
+                return new Color32(0xd1, 0x85, 0xff, 0xff);
+            case Flower.Color.Pink:
+                return new Color32(0xff, 0x6f, 0xab, 0xff);
+            case Flower.Color.White:
+                return new Color32(0xff, 0xff, 0xff, 0xff);
+        }
+        return new Color32(0xff, 0xff, 0xff, 0xff);
+    }
+
+    /// <summary>
+    /// Builds "Primary Secondary GroupName", e.g. "Red Pink Tulip"; with no colours the result
+    /// starts with a space. Without a group it falls back to the key.
+    /// </summary>
+    public string name
+    {
+        get
+        {
+            if (this.group == null)
+            {
+                return this.key;
+            }
+            string str = string.Empty;
+            if (this.primaryColor != Flower.Color.None)
+            {
+                str = str + this.primaryColor.ToString();
+            }
+            if (this.secondaryColor != Flower.Color.None)
+            {
+                str = str + " " + this.secondaryColor.ToString();
+            }
+            return (str + " " + this.group.name);
+        }
+    }
+
+    public GameObject CreateIcon()
+    {
+        // All Create methods require group to be set, which FlowerDataManager does at load.
+        return this.CreateObjectWithPrefab(this.group.icon);
+    }
+
+    public GameObject CreateBud()
+    {
+        return this.CreateObjectWithPrefab(this.group.bud);
+    }
+
+    public GameObject CreateBudWithStem()
+    {
+        return this.CreateObjectWithPrefab(this.group.budWithStem);
+    }
+
+    public GameObject CreateBudWithStemLarge()
+    {
+        return this.CreateObjectWithPrefab(this.group.budWithStemLarge);
+    }
+
+    public GameObject CreateBloom()
+    {
+        return this.CreateObjectWithPrefab(this.group.bloom);
+    }
+
+    public GameObject CreateBloomWithStem()
+    {
+        return this.CreateObjectWithPrefab(this.group.bloomWithStem);
+    }
+
+    public GameObject CreateBloomWithStemLarge()
+    {
+        return this.CreateObjectWithPrefab(this.group.bloomWithStemLarge);
+    }
+
+    public GameObject CreateCutStem()
+    {
+        return this.CreateObjectWithPrefab("Prefabs/Flowers/CutStem");
+    }
+
+    /// <summary>
+    /// Loads and instantiates the prefab, then tints every ColorizablePart, including inactive
+    /// ones, by its Primary or Secondary role.
+    /// </summary>
+    private GameObject CreateObjectWithPrefab(string prefab)
+    {
+        GameObject obj2 = (GameObject) Object.Instantiate(Resources.Load(prefab));
+        // GetColorInfo may return null for a colour the group does not define; those parts keep
+        // the prefab's own look.
+        ColorInfo colorInfo = this.group.GetColorInfo(this.primaryColor);
+        ColorInfo info2 = this.group.GetColorInfo(this.secondaryColor);
+        foreach (ColorizablePart part in obj2.GetComponentsInChildren<ColorizablePart>(true))
+        {
+            if ((colorInfo != null) && (part.part == ColorInfo.Part.Primary))
+            {
+                // Yellow and White are not tinted; they swap to dedicated sprites from the WYRS
+                // resource, chosen by suffix.
+                if (this.primaryColor == Flower.Color.Yellow)
+                {
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", colorInfo);
+                }
+                else if (this.primaryColor == Flower.Color.White)
+                {
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", colorInfo);
+                }
+                else
+                {
+                    part.Colorize(colorInfo);
+                }
+            }
+            if ((info2 != null) && (part.part == ColorInfo.Part.Secondary))
+            {
+                if (this.secondaryColor == Flower.Color.Yellow)
+                {
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", info2);
+                }
+                else if (this.secondaryColor == Flower.Color.White)
+                {
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", info2);
+                }
+                else
+                {
+                    part.Colorize(info2);
+                }
+            }
+        }
+        return obj2;
+    }
+
+    public int GetCost()
+    {
+        int costForColor = GetCostForColor(this.primaryColor);
+        int num2 = GetCostForColor(this.secondaryColor);
+        // Example: Orange primary plus Green secondary in a Large group gives (100 + 50) * 2 =
+        // 300.
+        if ((this.group.category == FlowerGroup.Category.Large) || (this.group.category == FlowerGroup.Category.Special))
+        {
+            costForColor *= 2;
+            num2 *= 2;
+        }
+        return (costForColor + num2);
+    }
+}

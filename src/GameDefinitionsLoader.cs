@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameDefinitionsLoader : MonoBehaviour
+{
+	/// <summary>
+	/// This class has no behaviour.
+	/// </summary>
+	public GameDefinitionsLoader()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PresetCloudSpawn {
+	public NeighborGame.Region region;
+	public int hp;
+}
