@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Single-colour picker: one swatch per primary colour of the group. Swatches for flowers the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Two-colour picker with a primary row and a secondary row. A flower is chosen only once both

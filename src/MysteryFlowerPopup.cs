@@ -1,5 +1,4 @@
 using UnityEngine;
-using SMUtils;
 using System.Collections.Generic;
 
 /// <summary>

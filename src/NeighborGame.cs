@@ -199,7 +199,7 @@ public class NeighborGame {
 		int cloudsSpawned = 0;
 		
 		// attempt to spawn first cloud
-		if (Random.Range (0f, 1f) <= spawnChance1) {
+		if (cloudsToSpawn > 0 && Random.Range (0f, 1f) <= spawnChance1) {
 			int random = Random.Range (0, regionsWaiting.Count);
 			SpawnCloudInRegion (regionsWaiting [random], 0);
 			regionsWaiting.RemoveAt (random);

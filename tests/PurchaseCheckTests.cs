@@ -1,0 +1,39 @@
+using System;
+
+using Xunit;
+
+/// <summary>
+/// Game's purchase checks, answered by the app store.
+/// </summary>
+public class PurchaseCheckTests : GameTest, IDisposable
+{
+	public void Dispose()
+	{
+		IAPManager.SetOwnedForTest();
+	}
+
+	[Fact]
+	public void NothingPaidUnlocksNothing()
+	{
+		Assert.False(Game.IsEverythingPurchased());
+		Assert.False(Game.AreAdsDisabled());
+	}
+
+	[Fact]
+	public void UnlockAllUnlocksEverythingAndDisablesAds()
+	{
+		IAPManager.SetOwnedForTest("UNLOCK_ALL");
+
+		Assert.True(Game.IsEverythingPurchased());
+		Assert.True(Game.AreAdsDisabled());
+	}
+
+	[Fact]
+	public void NoAdsAloneOnlyDisablesAds()
+	{
+		IAPManager.SetOwnedForTest("NO_ADS", "FLOWERS", "HELPERS", "SECTORS");
+
+		Assert.False(Game.IsEverythingPurchased());
+		Assert.True(Game.AreAdsDisabled());
+	}
+}
