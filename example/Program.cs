@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	const string FirstScene = "EmptyScene";
+	const string FirstScene = "Garden";
 
 	public static void Main()
 	{

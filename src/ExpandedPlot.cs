@@ -146,24 +146,6 @@ public class ExpandedPlot : MonoBehaviour
 	
 	public void SelectFlowerForSlot(Slot slot)
 	{
-		if(TutorialManager.IsTutorialFinished () == false)
-		{
-			if(slot.flower == "Pink Daisy")
-			{
-				PlayerDataSerializer.GetPlayerData().tutorialFlower1Bought ++;
-			}
-			
-			if(slot.flower == "Blue BellFlower")
-			{
-				PlayerDataSerializer.GetPlayerData().tutorialFlower2Bought ++;
-			}
-
-			if(slot.flower == "Yellow CallaLily")
-			{
-				PlayerDataSerializer.GetPlayerData().tutorialFlower3Bought ++;
-			}
-		}
-		
 		AudioClip thisAudioClip = (AudioClip)Resources.Load("Sounds/Effects/BGM_PlayButton", typeof(AudioClip));
 		NGUITools.PlaySound(thisAudioClip);
 		
@@ -192,6 +174,24 @@ public class ExpandedPlot : MonoBehaviour
 			// Record how much this level has spent
 			int levelCurrencySpent = ValPlayerPrefs.GetInt ("level_spent_curr", 0);
 			ValPlayerPrefs.SetInt ("level_spent_curr", levelCurrencySpent + cost);
+			
+			if(TutorialManager.IsTutorialFinished () == false)
+			{
+				if(slot.flower == "Pink Daisy")
+				{
+					PlayerDataSerializer.GetPlayerData().tutorialFlower1Bought ++;
+				}
+				
+				if(slot.flower == "Blue BellFlower")
+				{
+					PlayerDataSerializer.GetPlayerData().tutorialFlower2Bought ++;
+				}
+
+				if(slot.flower == "Yellow CallaLily")
+				{
+					PlayerDataSerializer.GetPlayerData().tutorialFlower3Bought ++;
+				}
+			}
 			
 			slot.flower = plot.flower;
 			// A bought seedling goes straight to Bloom.
@@ -305,8 +305,8 @@ public class ExpandedPlot : MonoBehaviour
 	{
 		for (int i = 0; i < slots.Length; i++)
 		{
-			// Any state other than Empty, Bud included, counts as filled.
-			if (slots[i].GetSlot().state == Slot.State.Empty)
+			// Any state other than Hole, Bud included, counts as filled.
+			if (slots[i].GetSlot().state == Slot.State.Hole)
 			{
 				return false;
 			}

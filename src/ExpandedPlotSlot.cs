@@ -136,7 +136,7 @@ public class ExpandedPlotSlot : MonoBehaviour {
 		price.Commit();
 		
 		// Any state other than Bud or Bloom, including Cut, shows the cut stem.
-		if (state != Slot.State.None && flower != null) {
+		if (state != Slot.State.Hole && flower != null) {
 			if (state == Slot.State.Bud) {
 				flowerObject = flower.CreateBudWithStem();
 			} else if (state == Slot.State.Bloom) {

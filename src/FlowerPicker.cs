@@ -86,7 +86,7 @@ public class FlowerPicker : MonoBehaviour
 						specialFlowers.Add (flower.key);
 					} else if (flower.group.category == FlowerGroup.Category.Large && !largeFlowers.Contains (flower.key)) {
 						largeFlowers.Add (flower.key);
-					} else if (flower.group.category == FlowerGroup.Category.Bush && !flowerBushes.Contains (flower.key)) {
+					} else if (flower.group.category == FlowerGroup.Category.Small && !flowerBushes.Contains (flower.key)) {
 						flowerBushes.Add (flower.key);
 					}
 				}
@@ -147,7 +147,7 @@ public class FlowerPicker : MonoBehaviour
 					specialFlowers.Add (group.flowers[0].key);
 				} else if (group.category == FlowerGroup.Category.Large) {
 					largeFlowers.Add (group.flowers[0].key);
-				} else if (group.category == FlowerGroup.Category.Bush) {
+				} else if (group.category == FlowerGroup.Category.Small) {
 					flowerBushes.Add (group.flowers[0].key);
 				}
 			}

@@ -18,10 +18,10 @@ public class GardenController : MonoBehaviour, EscapeKeyHandler
 	public SectorController[] sectorControllers;
 	public Decoration[] decorations;
 	
-	public TutorialRevamp2 tutorialRevamp2;
+	public TutorialHelperSecond tutorialRevamp2;
 	public TutorialRevamp4 tutorialRevamp4;
-	public TutorialRevamp6 tutorialRevamp6;
-	public TutorialRevamp8 tutorialRevamp8;
+	public TutorialHelperSixth tutorialRevamp6;
+	public TutorialHelperTenth tutorialRevamp8;
 	
 	public GameObject mysteryFlowerButton;
 	public tk2dTextMesh mysteryFlowerPriceLabel;

@@ -30,7 +30,7 @@ public class GardenPlotSlot : MonoBehaviour
 		Flower f = FlowerDataManager.GetFlowerWithKey(slot.flower);
 		Slot.State s = slot.state;
 		// A missing flower key is treated like an empty slot.
-		if(s != Slot.State.Empty && f != null)
+		if(s != Slot.State.Hole && f != null)
 		{
 			if(s == Slot.State.Bud)
 			{

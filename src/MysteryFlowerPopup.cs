@@ -65,7 +65,7 @@ public class MysteryFlowerPopup : MonoBehaviour, EscapeKeyHandler
         price = _price;
 
         // Set flower names
-        string flowerName = flower.key;
+        string flowerName = flower.name;
 
         float nameWidth = nameLabel.GetEstimatedMeshBoundsForString(flowerName).size.x + 20;
 

@@ -71,7 +71,7 @@ public class NeighborBasketSlot : MonoBehaviour
     public void ShowFlower()
     {
         Vector3 scale = new Vector3(0.35f, 0.35f, 0.35f);
-        if (flower.group.category == FlowerGroup.Category.Bush)
+        if (flower.group.category == FlowerGroup.Category.Small)
             scale *= 0.8f;
 
         flowerObject.transform.localPosition = Vector3.zero;

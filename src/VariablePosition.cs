@@ -21,8 +21,8 @@ public class VariablePosition : MonoBehaviour
 
 	/// <summary>
 	/// Sets an exact position at 4:3, 3:2 and 1.775 and blends linearly in between; narrower or
-	/// wider screens clamp to the end positions. E.g. aspect 1.4 is 20% of the way from 4:3 to 3:2,
-	/// so it gets 80% of position4_3 and 20% of position3_2.
+	/// wider screens clamp to the end positions. E.g. aspect 1.4 is 40% of the way from 4:3 to 3:2,
+	/// so it gets 60% of position4_3 and 40% of position3_2.
 	/// </summary>
 	private void UpdatePosition()
 	{

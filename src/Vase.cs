@@ -67,9 +67,9 @@ public class Vase : MonoBehaviour
 		{
 			Flower flower = FlowerDataManager.GetFlowerWithKey(flowers[i]);
 			Vector3 scale = new Vector3(0.3f, 0.3f, 0.3f);
-			if (flower.group.category != FlowerCategory.Common)
+			if (flower.group.category != FlowerGroup.Category.Small)
 			{
-				// Flowers outside the Common category are drawn smaller than common ones.
+				// Flowers outside the Small category are drawn smaller than small ones.
 				scale *= 0.842f;
 			}
 			GameObject bloom = flower.CreateBloom();
