@@ -19,9 +19,14 @@ public abstract class GameTest
 		Host.Reset();
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
 		Scenes.RegisterAll();
-		BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(PlayerDataSerializer).GetField("playerData", hidden).SetValue(null, null);
-		((Dictionary<string, object>)typeof(SceneDataManager).GetField("data", hidden).GetValue(null)).Clear();
+		ForgetLoadedPlayerData();
+		((Dictionary<string, object>)typeof(SceneDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		IAPManager.SetOwnedForTest();
+	}
+
+	/// <summary>The next GetPlayerData reads the save file again.</summary>
+	protected static void ForgetLoadedPlayerData()
+	{
+		typeof(PlayerDataSerializer).GetField("playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 }

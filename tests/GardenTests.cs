@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 
 using UnityEngine;
 using Xunit;
@@ -25,11 +24,6 @@ public class GardenTests : GameTest, IDisposable
 	public void Dispose()
 	{
 		Host.LoadScene("EmptyScene");
-	}
-
-	static void ForgetLoadedPlayerData()
-	{
-		typeof(PlayerDataSerializer).GetField("playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Writes a save past the tutorial, with blue blooms in sector 1's plot 2, to be read by the scene.</summary>

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the store and popup tests: a save past the tutorial, no store listeners left by an
-/// earlier test, and a main camera for popups shown without a scene. The Garden
-/// scene, once opened, shows the popups as the player opens them.
+/// earlier test, and a main camera for popups shown without a scene. The Garden scene, once
+/// opened, shows the popups as the player opens them.
 /// </summary>
 public abstract class PopupTest : GameTest, IDisposable
 {
@@ -26,7 +26,6 @@ public abstract class PopupTest : GameTest, IDisposable
 	public void Dispose()
 	{
 		Host.LoadScene("EmptyScene");
-		TabTale.Plugins.PSDK.PSDKMgr.AdHeight = 0;
 	}
 
 	protected static void OpenGarden()

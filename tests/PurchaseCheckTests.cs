@@ -1,17 +1,10 @@
-using System;
-
 using Xunit;
 
 /// <summary>
 /// Game's purchase checks, answered by the app store.
 /// </summary>
-public class PurchaseCheckTests : GameTest, IDisposable
+public class PurchaseCheckTests : GameTest
 {
-	public void Dispose()
-	{
-		IAPManager.SetOwnedForTest();
-	}
-
 	[Fact]
 	public void NothingPaidUnlocksNothing()
 	{

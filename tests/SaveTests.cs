@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 
 using UnityEngine;
 using Xunit;
@@ -9,11 +8,6 @@ using Xunit;
 /// </summary>
 public class SaveTests : GameTest
 {
-	static void ForgetLoadedPlayerData()
-	{
-		typeof(PlayerDataSerializer).GetField("playerData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
 	[Fact]
 	public void SavedPlayerDataIsReadBack()
 	{

@@ -25,7 +25,7 @@ public class SceneChangeTests : PopupTest
 		Assert.Null(Object.FindObjectOfType<FadeOverlay>());
 		Assert.Equal(15, CoinManager.GetTotal());
 		// Read back from the save file: the promised coins are now real.
-		typeof(PlayerDataSerializer).GetField("playerData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		ForgetLoadedPlayerData();
 		Assert.Equal(15, PlayerDataSerializer.GetPlayerData().realCoins);
 		Assert.Equal(0, PlayerDataSerializer.GetPlayerData().promisedCoins);
 	}
