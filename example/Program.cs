@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 using UnityEngine;
 
 /// <summary>
 /// Starts the game: registers the scenes, loads the first one and answers typed commands from stdin,
-/// one a line, until quit or the end of input; each command prints what the scene then shows.
+/// one a line, until quit or the end of input. show prints the scene (Host.Describe); every other
+/// command prints what changed in it: "+ path" for what now shows, "- path" for what is gone.
 /// </summary>
 public static class Program
 {
@@ -16,6 +19,7 @@ public static class Program
 		Scenes.RegisterAll();
 		Host.LoadScene(FirstScene);
 		Host.Frames(1);
+		List<string> shown = Paths(Host.Describe());
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -34,8 +38,36 @@ public static class Program
 			{
 				Console.WriteLine("error: " + e);
 			}
-			Console.WriteLine(Host.Describe());
+			string scene = Host.Describe();
+			List<string> now = Paths(scene);
+			if (args[0] == "show") Console.WriteLine(scene);
+			else Console.WriteLine(Changes(shown, now));
+			shown = now;
 		}
+	}
+
+	/// <summary>Each line of a description as the full path of its object, with its text.</summary>
+	static List<string> Paths(string scene)
+	{
+		var paths = new List<string>();
+		var stack = new List<string>();
+		foreach (string line in scene.Split('\n'))
+		{
+			int depth = (line.Length - line.TrimStart(' ').Length) / 2;
+			stack.RemoveRange(Math.Min(depth, stack.Count), stack.Count - Math.Min(depth, stack.Count));
+			stack.Add(line.Trim());
+			paths.Add(string.Join("/", stack));
+		}
+		return paths;
+	}
+
+	static string Changes(List<string> before, List<string> after)
+	{
+		var gone = new List<string>(before);
+		var added = new List<string>();
+		foreach (string p in after) if (!gone.Remove(p)) added.Add(p);
+		var lines = gone.Select(p => "- " + p).Concat(added.Select(p => "+ " + p)).ToList();
+		return lines.Count == 0 ? "(no change)" : string.Join("\n", lines);
 	}
 
 	static bool Run(string[] args)
