@@ -148,14 +148,22 @@ namespace UnityEngine
 			foreach (Transform k in g.transform.kids) Describe(k.gameObject, depth + 1, sb);
 		}
 
-		/// <summary>The object at a path from a root object, e.g. "UI/MapButton".</summary>
+		/// <summary>
+		/// The object at a path from a root object, e.g. "UI/MapButton"; "Name#N" is the N-th active
+		/// child of that name (from 1), as Describe lists them.
+		/// </summary>
 		public static GameObject Find(string path)
 		{
-			string[] parts = path.Split(new[] { '/' }, 2);
+			string[] parts = path.Split('/');
 			foreach (GameObject g in roots)
 			{
 				if (g.name != parts[0]) continue;
-				Transform t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);
+				Transform t = g.transform;
+				for (int i = 1; i < parts.Length && (object)t != null; i++)
+				{
+					string[] nth = parts[i].Split('#');
+					t = nth.Length == 1 ? t.Find(parts[i]) : t.kids.Where(k => k.name == nth[0] && k.gameObject.self).ElementAtOrDefault(int.Parse(nth[1]) - 1);
+				}
 				if ((object)t != null) return t.gameObject;
 			}
 			return null;
