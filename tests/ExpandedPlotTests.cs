@@ -1,4 +1,3 @@
-using System;
 
 using UnityEngine;
 using Xunit;
@@ -9,7 +8,7 @@ using Object = UnityEngine.Object;
 /// The expanded plot overlay, opened by tapping a planted plot in the Garden scene: buying
 /// seedlings, the pail, the dalmatian, the shears, the rototiller, closing and its tutorial parts.
 /// </summary>
-public class ExpandedPlotTests : GameTest, IDisposable
+public class ExpandedPlotTests : GameTest
 {
 	readonly PlayerData data;
 	Plot plot;
@@ -21,12 +20,6 @@ public class ExpandedPlotTests : GameTest, IDisposable
 		data = PlayerDataSerializer.GetPlayerData();
 		data.tutorialStarted = true;
 		data.tutorialFinished = true;
-	}
-
-	/// <summary>Leaving the scene unhooks the tutorials' static events and the escape handlers.</summary>
-	public void Dispose()
-	{
-		Host.LoadScene("EmptyScene");
 	}
 
 	/// <summary>Plants sector 1's first plot, opens the Garden and taps the plot.</summary>

@@ -10,9 +10,10 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a reset engine, the scenes registered, a fresh GAME_DATA_PATH folder, and the
-/// game's caches of the save, the scene data and the store emptied.
+/// game's caches of the save, the scene data and the store emptied. Each test ends by leaving its
+/// scene, whose OnDestroy unhooks the static events and escape handlers.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected GameTest()
 	{
@@ -22,6 +23,14 @@ public abstract class GameTest
 		ForgetLoadedPlayerData();
 		((Dictionary<string, object>)typeof(SceneDataManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		IAPManager.SetOwnedForTest();
+		StoreManager.purchaseComplete = null;
+		StoreManager.storeVisited = null;
+		StoreManager.storeVisitFailed = null;
+	}
+
+	public void Dispose()
+	{
+		Host.LoadScene("EmptyScene");
 	}
 
 	/// <summary>The next GetPlayerData reads the save file again.</summary>

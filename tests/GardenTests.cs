@@ -10,20 +10,13 @@ using Object = UnityEngine.Object;
 /// saved garden, sector navigation, plot taps, the garden buttons, escape, decorations and the
 /// tutorial's first step.
 /// </summary>
-public class GardenTests : GameTest, IDisposable
+public class GardenTests : GameTest
 {
 	PlayerData data;
 
 	public GardenTests()
 	{
-		StoreManager.purchaseComplete = null;
 		data = PlayerDataSerializer.GetPlayerData();
-	}
-
-	/// <summary>Leaving the scene runs its OnDestroy, which unhooks the static events and escape handlers.</summary>
-	public void Dispose()
-	{
-		Host.LoadScene("EmptyScene");
 	}
 
 	/// <summary>Writes a save past the tutorial, with blue blooms in sector 1's plot 2, to be read by the scene.</summary>
