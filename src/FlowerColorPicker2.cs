@@ -268,8 +268,9 @@ public class FlowerColorPicker2 : MonoBehaviour
 		NGUITools.PlaySound((AudioClip)Resources.Load("Sounds/Effects/PlanterMode_ColorButton", typeof(AudioClip)));
 		primaryColor = color;
 
-		// A secondary equal to the new primary would keep Next disabled, so it is cleared.
-		if(primaryColor == secondaryColor)
+		// A secondary equal to the new primary would keep Next disabled, and one that the new primary
+		// has no flower with would leave no flower to show, so either is cleared.
+		if(primaryColor == secondaryColor || flowerGroup.GetFlowerWithColor(primaryColor, secondaryColor) == null)
 		{
 			secondaryColor = Flower.Color.None;
 		}

@@ -82,15 +82,21 @@ public class FlowerPickerTests : PopupTest
 	}
 
 	[Fact]
-	public void TwoColourGroupIsChosenInTheSecondColourPicker()
+	public void TwoColourGroupIsChosenInTheSecondColourPickerAndANewPrimaryDropsASecondaryItLacks()
 	{
 		data.unlockFlowers = true;
 		OpenPicker();
 
 		TapCell("BeardedIris");
 		FlowerColorPicker2 picker = popup.flowerColorPicker2;
+		UICamera.Tap(SwatchOf(picker.swatchParent, Flower.Color.Blue).gameObject);
+		UICamera.Tap(SwatchOf(picker.secondarySwatchParent, Flower.Color.Green).gameObject);
 		UICamera.Tap(SwatchOf(picker.swatchParent, Flower.Color.Pink).gameObject);
-		Assert.False(picker.nextButton.isEnabled);
+		// A primary alone shows the name of its first flower, as before any secondary is chosen.
+		Assert.Equal("Pink Blue Bearded Iris", picker.nameLabel.text);
+		Assert.Null(SwatchOf(picker.secondarySwatchParent, Flower.Color.Green));
+		Tap(picker, "NextButton");
+		Assert.Null(selected);
 		UICamera.Tap(SwatchOf(picker.secondarySwatchParent, Flower.Color.Blue).gameObject);
 		Tap(picker, "NextButton");
 
