@@ -23,6 +23,8 @@ public static class Scenes
 		cam.transform.localPosition = new Vector3(0f, 0f, -1000f);
 		cam.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
 		cam.AddComponent<UICamera>();
+		cam.AddComponent<tk2dCamera>();
+		cam.AddComponent<NativeResolutionSetter>();
 
 		GameObject controller = new GameObject("GardenController");
 		controller.AddComponent<FadeWait>();
@@ -43,13 +45,14 @@ public static class Scenes
 
 		GameObject ui = new GameObject("UI");
 		garden.gardenUI = ui;
-		garden.leftButton = Button("LeftButton", ui.transform, -460f, 0f, controller, "LeftClicked");
-		garden.rightButton = Button("RightButton", ui.transform, 460f, 0f, controller, "RightClicked");
+		garden.leftButton = AtSide(Button("LeftButton", ui.transform, -460f, 0f, controller, "LeftClicked"));
+		garden.rightButton = AtSide(Button("RightButton", ui.transform, 460f, 0f, controller, "RightClicked"));
 		garden.mapButton = Button("MapButton", ui.transform, 420f, -320f, controller, "MapClicked");
 		garden.marketButton = Button("MarketButton", ui.transform, -420f, -320f, controller, "MarketClicked");
 		garden.mysteryFlowerButton = Button("MysteryFlowerButton", ui.transform, -420f, 300f, controller, "MysteryFlowerClicked");
 		garden.mysteryFlowerPriceLabel = Child("Price", garden.mysteryFlowerButton.transform, 0f, -50f).AddComponent<tk2dTextMesh>();
-		Button("VideoButton", ui.transform, 420f, 300f, controller, "WatchVideoClicked");
+		garden.mysteryFlowerButton.AddComponent<BannerHeightOffset>();
+		Button("VideoButton", ui.transform, 420f, 300f, controller, "WatchVideoClicked").AddComponent<BannerHeightOffset>();
 
 		// Slots and meters in the basket's colour order.
 		garden.gardenBasket = Child("Basket", null, 0f, -320f).AddComponent<GardenBasket>();
@@ -117,6 +120,24 @@ public static class Scenes
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
+	}
+
+	/// <summary>
+	/// Keeps a button placed for 4:3 at the same margin from the screen's side at 3:2 and 16:9, the
+	/// screen's height being one world unit a pixel.
+	/// </summary>
+	static GameObject AtSide(GameObject button)
+	{
+		Vector3 p = button.transform.localPosition;
+		float side = p.x < 0f ? -1f : 1f;
+		float margin = Screen.height * 2f / 3f - side * p.x;
+		button.SetActive(false);
+		VariablePosition variable = button.AddComponent<VariablePosition>();
+		variable.position4_3 = p;
+		variable.position3_2 = new Vector3(side * (Screen.height * 3f / 4f - margin), p.y, p.z);
+		variable.position16_9 = new Vector3(side * (Screen.height * 8f / 9f - margin), p.y, p.z);
+		button.SetActive(true);
+		return button;
 	}
 
 	/// <summary>A button as NGUI has it: a collider, and a UIButtonMessage calling functionName on the target.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Objects placed by the screen's aspect, and a Planter tool dragged by touch.
+/// The Garden's side buttons placed by the screen's aspect, and a Planter tool dragged by touch.
 /// </summary>
 public class LayoutAndToolTests : GameTest
 {
@@ -15,20 +15,14 @@ public class LayoutAndToolTests : GameTest
 	}
 
 	[Fact]
-	public void VariablePositionBlendsBetweenTheAspectPositions()
+	public void GardenSideButtonKeepsItsMarginBetweenTheAspectPositions()
 	{
-		// 1.4 lies 40% of the way from 4:3 to 3:2.
+		// 1.4 lies 40% of the way from 4:3 to 3:2; the margin at 4:3 is 1000 * 2/3 - 460.
 		Screen.width = 1400;
 		Screen.height = 1000;
-		GameObject go = new GameObject("Sign");
-		go.SetActive(false);
-		VariablePosition variable = go.AddComponent<VariablePosition>();
-		variable.position4_3 = new Vector3(0f, 100f, 0f);
-		variable.position3_2 = new Vector3(0f, 200f, 0f);
+		Host.LoadScene("Garden");
 
-		go.SetActive(true);
-
-		Assert.Equal(140f, go.transform.localPosition.y, 3);
+		Assert.Equal(700f - (2000f / 3f - 460f), Host.Find("UI/RightButton").transform.localPosition.x, 2);
 	}
 
 	[Fact]

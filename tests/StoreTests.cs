@@ -70,26 +70,21 @@ public class StoreTests : PopupTest
 	}
 
 	[Fact]
-	public void BannerObjectsMoveWithAdsAndGoBackWhenNoAdsIsRestored()
+	public void GardenAt16To9MovesItsTopButtonsBelowTheBannerUntilNoAdsIsRestored()
 	{
+		Screen.width = 1360;
+		Screen.height = 765;
 		TabTale.Plugins.PSDK.PSDKMgr.AdHeight = 96;
 		OpenGarden();
-		GameObject bar = new GameObject("Bar");
-		bar.SetActive(false);
-		bar.transform.parent = Camera.main.transform;
-		bar.transform.localPosition = new Vector3(0, 300, 0);
-		bar.AddComponent<BannerHeightOffset>();
-		bar.AddComponent<BannerScale>();
-		bar.SetActive(true);
-		Host.Frames(3);
+		Host.Frames(2);
 
-		Assert.Equal(204f, bar.transform.localPosition.y, 3);
-		Assert.Equal(Vector3.zero, bar.transform.localScale);
+		Assert.Equal(1360, Camera.main.GetComponent<tk2dCamera>().nativeResolutionWidth);
+		Assert.Equal(680f - (510f - 460f), Host.Find("UI/RightButton").transform.localPosition.x, 2);
+		Assert.Equal(204f, Host.Find("UI/VideoButton").transform.localPosition.y, 3);
 
 		IAPManager.SetOwnedForTest("NO_ADS");
 		StoreManager.RestorePurchases();
 
-		Assert.Equal(300f, bar.transform.localPosition.y, 3);
-		Assert.Equal(Vector3.one, bar.transform.localScale);
+		Assert.Equal(300f, Host.Find("UI/VideoButton").transform.localPosition.y, 3);
 	}
 }
