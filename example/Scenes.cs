@@ -10,6 +10,7 @@ public static class Scenes
 	{
 		Host.RegisterScene("EmptyScene", () => { });
 		Host.RegisterScene("Garden", Garden);
+		Host.RegisterScene("Neighbor", Neighbor);
 	}
 
 	/// <summary>
@@ -109,6 +110,168 @@ public static class Scenes
 		tenth.emptyPlotTap = Hint(tenth.tapEmptyPlot);
 		tenth.nextTap = Hint(tenth.tapNext);
 		garden.tutorialRevamp8 = tenth;
+	}
+
+	/// <summary>
+	/// The Neighbor scene: NeighborController (with its FadeWait) and NeighborGameController on one
+	/// object, the neighbour and background parents, three lanes of 280 from top to bottom with their
+	/// colliders and bursts, the vase, the basket's six slots, the dialogs and popups, the map
+	/// button and the two tutorial helpers with the drag and tap hints. The interface sits in front
+	/// (z -100), the basket at z -50, the lanes behind (z 10), as the dragged flower's forward
+	/// raycast needs.
+	/// </summary>
+	static void Neighbor()
+	{
+		GameObject cam = new GameObject("Camera");
+		cam.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		cam.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+		cam.AddComponent<UICamera>();
+
+		// Awake of the game controller, the bursts and the lose clouds reads their wiring, so they
+		// are built inactive and woken at the end.
+		GameObject controller = new GameObject("NeighborController");
+		controller.SetActive(false);
+		controller.AddComponent<FadeWait>();
+		NeighborController neighbor = controller.AddComponent<NeighborController>();
+		NeighborGameController game = controller.AddComponent<NeighborGameController>();
+		neighbor.gameController = game;
+		neighbor.backgroundParent = Child("Background", null, 0f, 0f, 100f).transform;
+		game.neighborParent = Child("NeighborParent", null, 0f, -100f).transform;
+		game.winBurstParticleParent = Child("WinBurst", null, 0f, 100f, -20f).transform;
+
+		game.regionParent = Child("Lanes", null, 0f, 0f, 10f).transform;
+		game.regionParent.gameObject.SetActive(false);
+		game.regions = new Region[3];
+		game.cloudParent = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			Region lane = Child("Lane" + "ABC"[i], game.regionParent, -300f + i * 300f, 0f).AddComponent<Region>();
+			lane.start = Child("Start", lane.transform, 0f, 340f).transform;
+			lane.end = Child("End", lane.transform, 0f, 60f).transform;
+			Child("Collider", Child("Area", lane.transform).transform, 0f, 200f).AddComponent<BoxCollider>().size = new Vector3(260f, 320f, 1f);
+			lane.highlight = Child("Highlight", lane.transform, 0f, 200f);
+			lane.burst = NeighborBurst("Burst", lane);
+			lane.whiteBurst = NeighborBurst("WhiteBurst", lane);
+			game.regions[i] = lane;
+			game.cloudParent[i] = lane.transform;
+		}
+
+		game.vase = Child("Vase", null, 380f, -150f).AddComponent<Vase>();
+		game.vase.transforms = new Transform[6];
+		for (int i = 0; i < 6; i++) game.vase.transforms[i] = Child("Flower" + (i + 1), game.vase.transform, -50f + i * 20f, 40f).transform;
+		game.vase.leaves = Child("Leaves", game.vase.transform);
+		game.vase.wiltedFlowers = new GameObject[3];
+		for (int i = 0; i < 3; i++) (game.vase.wiltedFlowers[i] = Child("Wilted" + (i + 1), game.vase.transform)).SetActive(false);
+		game.wiltedFlowers = game.vase.wiltedFlowers;
+		game.rainbow = Child("Rainbow", null, 0f, 200f, 5f).AddComponent<Rainbow>();
+		game.rainbow.gameObject.SetActive(false);
+		game.youLoseClouds = Child("YouLoseClouds", null, 0f, 200f, -10f).AddComponent<YouLoseClouds>();
+		game.youLoseClouds.gameObject.SetActive(false);
+		game.youLoseClouds.clouds = new YouLoseCloud[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject cloud = Child("Cloud" + (i + 1), game.youLoseClouds.transform, -300f + i * 300f, 0f);
+			cloud.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			game.youLoseClouds.clouds[i] = cloud.AddComponent<YouLoseCloud>();
+		}
+
+		GameObject basket = Child("Basket", null, 0f, -320f, -50f);
+		neighbor.basket = game.neighborBasket = basket.AddComponent<NeighborBasket>();
+		neighbor.basket.slots = new NeighborBasketSlot[6];
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject slot = Child("Slot" + (i + 1), basket.transform, -250f + i * 100f, 0f);
+			slot.AddComponent<BoxCollider>().size = new Vector3(90f, 90f, 1f);
+			neighbor.basket.slots[i] = slot.AddComponent<NeighborBasketSlot>();
+		}
+
+		GameObject ui = Child("UI", null, 0f, 0f, -100f);
+		neighbor.mapButton = Button("MapButton", ui.transform, 420f, 320f, controller, "MapClicked");
+		game.coinDisplay = Child("CoinDisplay", ui.transform, -420f, 320f).AddComponent<CoinDisplay>();
+		game.coinDisplay.coinsLabel = Child("Coins", game.coinDisplay.transform).AddComponent<tk2dTextMesh>();
+		game.messageDisplay = Child("MessageDisplay", ui.transform, 0f, 0f).AddComponent<MessageDisplay>();
+		game.messageDisplay.label = Child("Text", game.messageDisplay.transform).AddComponent<tk2dTextMesh>();
+		game.messageDisplay.gameObject.SetActive(false);
+		game.itsYourTurnPopup = Child("ItsYourTurnPopup", ui.transform);
+		Button("CloseButton", game.itsYourTurnPopup.transform, 0f, -60f, controller, "ItsYourTurnPopupCloseClicked");
+		game.itsYourTurnPopup.SetActive(false);
+
+		neighbor.missingColorsBlocker = Child("MissingColorsBlocker", ui.transform, 0f, 0f, 10f);
+		neighbor.missingColorsBlocker.SetActive(false);
+		neighbor.missingColorsPopup = Child("MissingColorsPopup", ui.transform);
+		neighbor.missingColorsLabel = Child("Label", neighbor.missingColorsPopup.transform).AddComponent<tk2dTextMesh>();
+		Button("CloseButton", neighbor.missingColorsPopup.transform, 0f, -100f, controller, "MissingColorsPopupCloseClicked");
+		neighbor.missingColorsPopup.SetActive(false);
+
+		neighbor.confirmExitPopup = Child("ConfirmExitPopup", ui.transform).AddComponent<ConfirmExitPopup>();
+		Button("YesButton", neighbor.confirmExitPopup.transform, -100f, -60f, neighbor.confirmExitPopup.gameObject, "YesClicked");
+		Button("NoButton", neighbor.confirmExitPopup.transform, 100f, -60f, neighbor.confirmExitPopup.gameObject, "NoClicked");
+		neighbor.confirmExitPopup.gameObject.SetActive(false);
+
+		game.youWinDialog = Child("YouWinDialog", ui.transform).AddComponent<YouWinDialog>();
+		game.youWinDialog.nameLabel = Child("Name", game.youWinDialog.transform, 0f, 100f).AddComponent<tk2dTextMesh>();
+		Button("CloseButton", game.youWinDialog.transform, 0f, -100f, game.youWinDialog.gameObject, "CloseClicked");
+		game.youWinDialog.gameObject.SetActive(false);
+		game.youLoseDialog = Child("YouLoseDialog", ui.transform).AddComponent<YouLoseDialog>();
+		game.youLoseDialog.nameLabel = Child("Name", game.youLoseDialog.transform, 0f, 100f).AddComponent<tk2dTextMesh>();
+		GameObject retry = Button("RetryButton", game.youLoseDialog.transform, -100f, -100f, controller, "PlayAgainClicked");
+		GameObject home = Button("GoToMapButton", game.youLoseDialog.transform, 100f, -100f, controller, "GoHomeClicked");
+		game.youLoseDialog.gameObject.SetActive(false);
+
+		game.outOfFlowersPopupBlocker = Child("OutOfFlowersBlocker", ui.transform, 0f, 0f, 10f);
+		game.outOfFlowersPopupBlocker.SetActive(false);
+		game.outOfFlowersPopup = Child("OutOfFlowersPopup", ui.transform).AddComponent<OutOfFlowersPopup>();
+		game.outOfFlowersPopup.playAgainPrice = Child("Price", game.outOfFlowersPopup.transform, -100f, -60f).AddComponent<tk2dTextMesh>();
+		Button("PlayAgainButton", game.outOfFlowersPopup.transform, -100f, -100f, game.outOfFlowersPopup.gameObject, "PlayAgain");
+		Button("GoHomeButton", game.outOfFlowersPopup.transform, 100f, -100f, game.outOfFlowersPopup.gameObject, "GoHome");
+		game.outOfFlowersPopup.gameObject.SetActive(false);
+
+		// The tutorial's drag hints run from the first three slots to their lanes; its map tap
+		// points at the win dialog's close button.
+		Transform tutorials = Child("Tutorials", null, 0f, 0f, -200f).transform;
+		neighbor.tutorialHelperFourth = Child("TutorialHelperFourth", tutorials).AddComponent<TutorialHelperFourth>();
+		TutorialHelperEighth eighth = Child("TutorialHelperEighth", tutorials).AddComponent<TutorialHelperEighth>();
+		Steps(eighth, "tapMap", "dragRegionA", "dragRegionB", "dragRegionC");
+		eighth.neighborGameController = game;
+		eighth.slot1 = neighbor.basket.slots[0];
+		eighth.slot2 = neighbor.basket.slots[1];
+		eighth.slot3 = neighbor.basket.slots[2];
+		eighth.mapButton = neighbor.mapButton;
+		eighth.youWinDialog = game.youWinDialog.gameObject;
+		eighth.retryButton = retry;
+		eighth.goToMapButton = home;
+		eighth.tapMap.transform.localPosition = new Vector3(0f, -100f, 0f);
+		eighth.mapTap = Hint(eighth.tapMap);
+		eighth.regionADrag = NeighborDrag(eighth.dragRegionA, eighth.slot1.transform, game.regions[0]);
+		eighth.regionBDrag = NeighborDrag(eighth.dragRegionB, eighth.slot2.transform, game.regions[1]);
+		eighth.regionCDrag = NeighborDrag(eighth.dragRegionC, eighth.slot3.transform, game.regions[2]);
+		neighbor.tutorialHelperEighth = eighth;
+
+		game.regionParent.gameObject.SetActive(true);
+		controller.SetActive(true);
+	}
+
+	/// <summary>A lane's burst: a glow with a collider as wide as the lane, sweeping from its start to its end.</summary>
+	static Burst NeighborBurst(string name, Region lane)
+	{
+		Burst burst = Child(name, lane.transform).AddComponent<Burst>();
+		burst.start = Child("Start", burst.transform, 0f, 340f).transform;
+		burst.end = Child("End", burst.transform, 0f, 60f).transform;
+		GameObject glow = Child("Glow", burst.transform);
+		burst.glow = glow.AddComponent<tk2dSprite>();
+		burst.boundsCollider = glow.AddComponent<BoxCollider>();
+		burst.boundsCollider.size = new Vector3(260f, 120f, 1f);
+		return burst;
+	}
+
+	/// <summary>A drag hint under the step layer: a finger from the slot to the middle of the lane.</summary>
+	static Drag NeighborDrag(GameObject layer, Transform slot, Region lane)
+	{
+		Drag drag = Child("Drag", layer.transform).AddComponent<Drag>();
+		drag.finger = Child("Finger", drag.transform).transform;
+		drag.from = slot;
+		drag.to = lane.highlight.transform;
+		return drag;
 	}
 
 	static GameObject Child(string name, Transform parent, float x = 0f, float y = 0f, float z = 0f)

@@ -233,6 +233,7 @@ public class NeighborGameController : MonoBehaviour
 		// The flower leaves the basket the frame it is created by dragging. A failed drop below
 		// puts it back.
 		if (created && flower != null) {
+			hoverInfo.created = false;
 			basket.SubtractFlower (flower.key, 1);
 			neighborBasket.RefreshValues ();
 		}
@@ -1124,6 +1125,10 @@ public class NeighborGameController : MonoBehaviour
 	/// </summary>
 	public void GameOver (bool win)
 	{
+		// NeighborGame reports a loss once for each lane that overflows in the same turn.
+		if (isGameOver) {
+			return;
+		}
 		if (win) {
 			Win ();
 		} else {
@@ -1248,7 +1253,7 @@ public class NeighborGameController : MonoBehaviour
 	/// Called by the dragged flower each frame. The frame with attack set is consumed once by
 	/// LateUpdate.
 	/// </summary>
-	public void FlowerHoveredOverRegion (Region region, NeighborFlower neighborFlower, bool created, bool attack)
+	public void FlowerHoveredOverRegion (Region region, NeighborFlower neighborFlower, bool created = false, bool attack = false)
 	{
 		hoverInfo.region = region;
 		hoverInfo.neighborFlower = neighborFlower;
