@@ -10,6 +10,7 @@ public static class Scenes
 	{
 		Host.RegisterScene("EmptyScene", () => { });
 		Host.RegisterScene("Garden", Garden);
+		Host.RegisterScene("Planter", Planter);
 	}
 
 	/// <summary>
@@ -109,6 +110,238 @@ public static class Scenes
 		tenth.emptyPlotTap = Hint(tenth.tapEmptyPlot);
 		tenth.nextTap = Hint(tenth.tapNext);
 		garden.tutorialRevamp8 = tenth;
+	}
+
+	/// <summary>
+	/// The Planter: the camera, PlanterController (with its FadeWait), its UI (progress bar, skip,
+	/// next, helper-animal, unlock-helpers and garden buttons), the seven steps in their play order
+	/// with their tools and helper animals, the daisy wipe, the bloom popup and the tutorial's hints.
+	/// Each step sits inactive at the origin until the controller shows it; the tools start at the
+	/// left (-350, 100) and the ground they work is below the middle.
+	/// </summary>
+	static void Planter()
+	{
+		GameObject cam = new GameObject("Camera");
+		cam.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		cam.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+		cam.AddComponent<UICamera>();
+
+		GameObject go = new GameObject("PlanterController");
+		go.AddComponent<FadeWait>();
+		PlanterController controller = go.AddComponent<PlanterController>();
+
+		Transform ui = new GameObject("UI").transform;
+		controller.flowerParent = Child("FlowerIcon", ui, -440f, 320f).transform;
+		controller.progressBar = Child("ProgressBar", ui, 0f, 340f).AddComponent<tk2dUIProgressBar>();
+		controller.progressBarEmitter = Child("Emitter", controller.progressBar.transform).AddComponent<ParticleSystem>();
+		controller.skipButton = Button("SkipButton", ui, 440f, -320f, go, "SkipClicked");
+		controller.skipPriceLabel = Child("Price", controller.skipButton.transform, 0f, -40f).AddComponent<tk2dTextMesh>();
+		controller.nextButton = Button("NextButton", ui, 440f, -320f, go, "NextClicked");
+		GameObject helper = Button("HelperAnimalButton", ui, -440f, -320f, go, "HelperAnimalClicked");
+		controller.helperAnimalButton = helper.AddComponent<UIButtonTk2d>();
+		controller.helperAnimalNameLabel = Child("Name", helper.transform, 0f, 40f).AddComponent<tk2dTextMesh>();
+		controller.helperAnimalPriceLabel = Child("Price", helper.transform, 0f, -40f).AddComponent<tk2dTextMesh>();
+		controller.unlockAllHelperAnimalsButton = Button("UnlockHelpersButton", ui, -440f, -200f, go, "GetAllAnimalsClicked");
+		Button("GardenButton", ui, 440f, 320f, go, "GardenClicked");
+
+		Transform steps = new GameObject("Steps").transform;
+		PlanterLoosenGround loosen = PlanterStepAt<PlanterLoosenGround>(steps, "LoosenGround", helper, "Gopher");
+		loosen.shovel = PlanterTool<Shovel>(loosen, "Shovel", 100f, 100f);
+		loosen.gopher = PlanterTool<Gopher>(loosen, "Gopher", 100f, 100f);
+		loosen.gopher.boneAnimation = loosen.gopher.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+		loosen.gopher.diggingParticleParent = loosen.gopher.transform;
+		loosen.dirtCollider = PlanterArea(loosen.transform, "DirtArea", 600f, 200f);
+		loosen.dirtParent = Child("Dirt", loosen.transform).transform;
+		loosen.dirtPrefabs = new GameObject[] { Resources.Load("Prefabs/Planter/Dirt") as GameObject };
+		loosen.dirtParticleParent = loosen.transform;
+
+		PlanterPourFertilizer fertilizer = PlanterStepAt<PlanterPourFertilizer>(steps, "Fertilizer", helper, "Goat");
+		fertilizer.bucket = PlanterTool<Bucket>(fertilizer, "Bucket", 100f, 100f);
+		fertilizer.bucket.spriteTransform = Child("Sprite", fertilizer.bucket.transform).transform;
+		fertilizer.bucket.fertilizerParticleParent = fertilizer.bucket.transform;
+		fertilizer.goat = PlanterTool<Goat>(fertilizer, "Goat", 100f, 100f);
+		fertilizer.goat.boneAnimation = fertilizer.goat.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+		fertilizer.goat.fertilizerParticleParent = fertilizer.goat.transform;
+		fertilizer.boundsCollider = PlanterArea(fertilizer.transform, "FertilizerArea", 600f, 200f);
+		fertilizer.fertilizerParent = Child("Fertilizer", fertilizer.transform).transform;
+		fertilizer.fertilizerPrefabs = new GameObject[] { Resources.Load("Prefabs/Planter/Fertilizer") as GameObject };
+
+		PlanterDragHoe mix = PlanterStepAt<PlanterDragHoe>(steps, "MixSoil", helper, "Pig");
+		mix.pourFertilizer = fertilizer;
+		mix.backgroundSprite = Child("Soil", mix.transform, 0f, -120f, 1f).AddComponent<tk2dSprite>();
+		mix.hoe = PlanterTool<Hoe>(mix, "Hoe", 100f, 100f);
+		mix.hoe.soilParticleParent = mix.hoe.transform;
+		mix.pig = PlanterTool<Pig>(mix, "Pig", 100f, 100f);
+		mix.pig.boneAnimation = mix.pig.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+		mix.pig.soilParticleParent = mix.pig.transform;
+
+		// Pressing anywhere on the digging and seedling steps works the soil.
+		GameObject dirt = Resources.Load("Prefabs/Planter/Dirt") as GameObject;
+		PlanterSwipeTrowel dig = PlanterStepAt<PlanterSwipeTrowel>(steps, "Dig", helper, "Mutt");
+		dig.swipeCollider = PlanterArea(dig.transform, null, 1000f, 600f);
+		dig.hole = Child("Hole", dig.transform, 100f, -120f).transform;
+		dig.holeBounds = PlanterArea(dig.hole, null, 120f, 60f);
+		dig.holeSprite = dig.hole.gameObject.AddComponent<tk2dSprite>();
+		dig.dirtParent = Child("Dirt", dig.hole).transform;
+		dig.dirtPrefabs = new GameObject[] { dirt };
+		dig.dirtAroundHoleParent = Child("DirtAroundHole", dig.hole).transform;
+		dig.dirtParticleParent = dig.hole;
+		GameObject trowel = Child("Trowel", dig.transform, 100f, -60f);
+		dig.trowel = trowel.AddComponent<Trowel>();
+		dig.trowel.boneAnimation = trowel.AddComponent<SmoothMoves.BoneAnimation>();
+		Child("Dirt", Child("Trowel_Group", Child("Root", trowel.transform).transform).transform);
+		dig.trowel.dirtSprite = PlanterDirtSprite(trowel.transform);
+		dig.mutt = Child("Mutt", dig.transform, -200f, -120f).AddComponent<Mutt>();
+		dig.mutt.boneAnimation = dig.mutt.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+
+		PlanterDragSeedling plant = PlanterStepAt<PlanterDragSeedling>(steps, "Plant", helper, "Duck");
+		plant.swipeCollider = PlanterArea(plant.transform, null, 1000f, 600f);
+		plant.seedling = PlanterSeedling(plant.transform, -350f, 100f);
+		plant.hole = Child("Hole", plant.transform, 100f, -120f).transform;
+		plant.holeCollider = PlanterArea(plant.hole, null, 120f, 60f);
+		plant.dirtParent = Child("Dirt", plant.hole).transform;
+		plant.dirtPrefabs = new GameObject[] { dirt };
+		plant.dirtAroundHoleParent = Child("DirtAroundHole", plant.hole).transform;
+		GameObject hoe = Child("Hoe", plant.transform, -100f, -60f);
+		plant.hoe = hoe.AddComponent<Hoe2>();
+		plant.hoe.boneAnimation = hoe.AddComponent<SmoothMoves.BoneAnimation>();
+		Child("Dirt", Child("Ho_Group", Child("Root", hoe.transform).transform).transform);
+		plant.hoe.dirtSprite = PlanterDirtSprite(hoe.transform);
+		plant.duck = Child("Duck", plant.transform, -300f, -120f).AddComponent<Duck>();
+		plant.duck.boneAnimation = plant.duck.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+
+		PlanterDragToWater water = PlanterStepAt<PlanterDragToWater>(steps, "Water", helper, "Dalmatian");
+		PlanterArea(water.transform, null, 1000f, 600f);
+		water.seedling = PlanterSeedling(water.transform, 100f, -120f);
+		water.wateringPail = PlanterTool<WateringPail>(water, "WateringPail", 100f, 100f);
+		water.wateringPail.spriteTransform = Child("Sprite", water.wateringPail.transform).transform;
+		water.wateringPail.boundsColliders = new BoxCollider[] { PlanterArea(water.wateringPail.transform, "Stream", 60f, 120f) };
+		water.wateringPail.boundsColliders[0].transform.localPosition = new Vector3(60f, -80f, 0f);
+		water.wateringPail.waterParticleEmitter = Child("Water", water.wateringPail.transform).AddComponent<ParticleSystem>();
+		water.dalmatian = Child("Dalmatian", water.transform, -200f, -120f).AddComponent<Dalmatian>();
+		water.dalmatian.boneAnimation = water.dalmatian.gameObject.AddComponent<SmoothMoves.BoneAnimation>();
+		water.dalmatian.waterParticleEmitter = Child("Water", water.dalmatian.transform).AddComponent<ParticleSystem>();
+
+		// The rake's reach is a quarter of the weed field, so four spots cover it.
+		PlanterSwipeWeeds weed = PlanterStepAt<PlanterSwipeWeeds>(steps, "Weed", helper, "Chicken");
+		weed.seedling = PlanterSeedling(weed.transform, 100f, -120f);
+		weed.weedParent = Child("Weeds", weed.transform).transform;
+		weed.weedPrefab = Resources.Load("Prefabs/Planter/Weed") as GameObject;
+		weed.rake = PlanterTool<Rake>(weed, "Rake", 260f, 232f);
+		weed.chicken = PlanterTool<Chicken>(weed, "Chicken", 260f, 232f);
+		controller.steps = new PlanterStep[] { loosen, fertilizer, mix, dig, plant, water, weed };
+
+		controller.daisy = Child("Daisy", null, 0f, 0f, -50f).AddComponent<Daisy>();
+		controller.daisy.transform.localScale = Vector3.zero;
+
+		GameObject popup = Child("BloomPopup", null, 0f, 0f, -100f);
+		popup.SetActive(false);
+		BloomPopup bloom = controller.bloomPopup = popup.AddComponent<BloomPopup>();
+		bloom.flowerParent = Child("Flower", popup.transform).transform;
+		bloom.nameLabel = Child("Name", popup.transform, 0f, -200f).AddComponent<tk2dTextMesh>();
+		bloom.nameSprite = Child("NamePlate", popup.transform, 0f, -200f, 1f).AddComponent<tk2dSlicedSprite>();
+		bloom.fireworksParticleParent = popup.transform;
+		bloom.nextButton = Button("NextButton", popup.transform, 440f, -320f, popup, "NextClicked");
+		bloom.holyGrail = Child("HolyGrail", popup.transform, 0f, 0f, 2f).AddComponent<HolyGrail>();
+		bloom.holyGrail.rays = new tk2dBaseSprite[3];
+		for (int i = 0; i < 3; i++) bloom.holyGrail.rays[i] = Child("Ray", bloom.holyGrail.transform).AddComponent<tk2dSprite>();
+		bloom.holyGrail.ring = Child("Ring", bloom.holyGrail.transform);
+		bloom.holyGrail.star = Child("Star", bloom.holyGrail.transform);
+		bloom.holyGrail.star.AddComponent<tk2dSprite>();
+
+		// The tutorial's tap hints, on each step's tool (none on the seedling step, which has its own
+		// two), on the seedling, on the hole and on Next.
+		GameObject tutorial = Child("TutorialRevamp7", null, 0f, 0f, -20f);
+		tutorial.SetActive(false);
+		TutorialRevamp7 revamp7 = controller.tutorialRevamp7 = tutorial.AddComponent<TutorialRevamp7>();
+		revamp7.planterController = controller;
+		revamp7.dragSeedling = plant;
+		revamp7.bloomPopup = bloom;
+		revamp7.stepTaps = new Tap[7];
+		for (int i = 0; i < 7; i++)
+		{
+			if (i != 4) revamp7.stepTaps[i] = PlanterHint(tutorial.transform, controller.steps[i].name, i == 3 || i == 6 ? new Vector3(100f, -120f, 0f) : new Vector3(-350f, 100f, 0f));
+		}
+		revamp7.seedlingTap = PlanterHint(tutorial.transform, "Seedling", new Vector3(-350f, 100f, 0f));
+		revamp7.hoeTap = PlanterHint(tutorial.transform, "Hole", new Vector3(100f, -120f, 0f));
+		revamp7.nextTap = PlanterHint(tutorial.transform, "Next", controller.nextButton.transform.position);
+	}
+
+	/// <summary>
+	/// An inactive step with its speech bubble and hint label, and its helper animal's icon on the
+	/// helper-animal button.
+	/// </summary>
+	static T PlanterStepAt<T>(Transform steps, string name, GameObject helperButton, string helperName) where T : PlanterStep
+	{
+		GameObject go = Child(name, steps);
+		go.SetActive(false);
+		T step = go.AddComponent<T>();
+		step.hintLabel = Child("Hint", Child("SpeechBubble", go.transform, 0f, 300f).transform).AddComponent<tk2dTextMesh>();
+		step.helperAnimalName = helperName;
+		step.helperAnimalIcon = Child(helperName + "Icon", helperButton.transform);
+		step.helperAnimalIcon.SetActive(false);
+		return step;
+	}
+
+	/// <summary>
+	/// A tool or helper at the tools' spot, with a collider of its size for touches and its bounds,
+	/// kept on screen by the step's corners.
+	/// </summary>
+	static T PlanterTool<T>(PlanterStep step, string name, float width, float height) where T : MonoBehaviour
+	{
+		BoxCollider box = PlanterArea(step.transform, name, width, height);
+		box.transform.localPosition = new Vector3(-350f, 100f, -10f);
+		T tool = box.gameObject.AddComponent<T>();
+		Transform bottomLeft = step.transform.Find("BottomLeft");
+		if (bottomLeft == null) bottomLeft = Child("BottomLeft", step.transform, -512f, -384f).transform;
+		Transform topRight = step.transform.Find("TopRight");
+		if (topRight == null) topRight = Child("TopRight", step.transform, 512f, 384f).transform;
+		foreach (string field in new[] { "boundsCollider", "bottomLeftToolConstrain", "topRightToolConstrain" })
+		{
+			System.Reflection.FieldInfo info = typeof(T).GetField(field);
+			if (info != null) info.SetValue(tool, field == "boundsCollider" ? (object)box : field[0] == 'b' ? bottomLeft : topRight);
+		}
+		return tool;
+	}
+
+	/// <summary>
+	/// A box collider of the size, on a new child below the middle (or on the parent when no name
+	/// is given). It is deep, as the steps test overlaps in x and y only.
+	/// </summary>
+	static BoxCollider PlanterArea(Transform parent, string name, float width, float height)
+	{
+		GameObject go = name == null ? parent.gameObject : Child(name, parent, 0f, -120f);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, height, 200f);
+		return box;
+	}
+
+	static Seedling PlanterSeedling(Transform step, float x, float y)
+	{
+		GameObject go = Child("Seedling", step, x, y, -6f);
+		Seedling seedling = go.AddComponent<Seedling>();
+		seedling.boundsCollider = PlanterArea(go.transform, null, 80f, 80f);
+		seedling.seed = Child("Seed", go.transform, 0f, -30f);
+		return seedling;
+	}
+
+	/// <summary>The hidden dirt a digging tool carries on its blade.</summary>
+	static GameObject PlanterDirtSprite(Transform tool)
+	{
+		GameObject dirt = Object.Instantiate(Resources.Load("Prefabs/Planter/Dirt")) as GameObject;
+		dirt.name = "DirtSprite";
+		dirt.transform.parent = tool;
+		dirt.SetActive(false);
+		return dirt;
+	}
+
+	/// <summary>A hidden tap hint at the world position.</summary>
+	static Tap PlanterHint(Transform tutorial, string name, Vector3 position)
+	{
+		Tap tap = Hint(Child(name, tutorial));
+		tap.transform.position = new Vector3(position.x, position.y, tutorial.position.z);
+		tap.gameObject.SetActive(false);
+		return tap;
 	}
 
 	static GameObject Child(string name, Transform parent, float x = 0f, float y = 0f, float z = 0f)

@@ -35,9 +35,10 @@ public class PlanterSwipeWeeds : PlanterStep {
 				if(time >= duration && weed.IsEnabled())
 					weed.Animate();
 					
-				progress += Mathf.Clamp01(time / duration) / weeds;
+				progress += Mathf.Clamp01(time / duration);
 			}
 		}
+		progress /= weeds;
 		if(progress >= 1f)
 			isDone = true;
 	}
