@@ -112,7 +112,7 @@ public class GardenTests : GameTest
 	[Fact]
 	public void EmptyPlotOpensThePickerAndItsFlowerGoesToThePlanterWithThePlot()
 	{
-		// The Planter's own set-up comes with its issue.
+		// A blank Planter leaves the scene data that the real one takes.
 		Host.RegisterScene("Planter", () => { });
 		Saved();
 		Open();
