@@ -109,6 +109,48 @@ public static class Scenes
 		tenth.emptyPlotTap = Hint(tenth.tapEmptyPlot);
 		tenth.nextTap = Hint(tenth.tapNext);
 		garden.tutorialRevamp8 = tenth;
+
+		GardenAnimals(garden, ui.transform);
+	}
+
+	/// <summary>
+	/// The Garden's animals and girl: two spawn locations in each sector beside the plots and a
+	/// head-only one below them, the coin display, the girl and her thought bubble with its close
+	/// and action buttons.
+	/// </summary>
+	static void GardenAnimals(GardenController garden, Transform ui)
+	{
+		foreach (SectorController sector in garden.sectorControllers)
+		{
+			Child("AnimalSpawn1", sector.transform, -470f, -60f).AddComponent<AnimalSpawnLocation>();
+			Child("AnimalSpawn2", sector.transform, 470f, -60f).AddComponent<AnimalSpawnLocation>();
+			Child("AnimalSpawnHead", sector.transform, 0f, -280f).AddComponent<AnimalSpawnLocation>().useHeadPrefab = true;
+		}
+		CoinDisplay coins = Child("Coins", ui, 0f, 340f).AddComponent<CoinDisplay>();
+		coins.coinsLabel = Child("Label", coins.transform).AddComponent<tk2dTextMesh>();
+		AnimalSpawnController animals = new GameObject("AnimalSpawnController").AddComponent<AnimalSpawnController>();
+		animals.gardenController = garden;
+		animals.coinDisplay = coins;
+
+		ThoughtBubble bubble = Child("ThoughtBubble", ui, -200f, 0f, -50f).AddComponent<ThoughtBubble>();
+		bubble.gardenController = garden;
+		bubble.textMesh = Child("Text", bubble.transform).AddComponent<tk2dTextMesh>();
+		bubble.background = Child("Background", bubble.transform, 0f, 0f, 5f).AddComponent<tk2dSlicedSprite>();
+		Button("CloseButton", bubble.transform, 150f, 80f, bubble.gameObject, "CloseClicked");
+		bubble.actionButton = Button("ActionButton", bubble.transform, 0f, -80f, bubble.gameObject, "ActionClicked");
+		bubble.gameObject.SetActive(false);
+
+		GameObject go = Child("Girl", ui, -400f, -150f);
+		go.AddComponent<BoxCollider>().size = new Vector3(120f, 200f, 1f);
+		Girl girl = go.AddComponent<Girl>();
+		girl.gardenController = garden;
+		girl.thoughtBubble = bubble;
+		girl.scale = Child("Scale", go.transform).transform;
+		girl.color = Child("Sprite", girl.scale).AddComponent<tk2dSprite>();
+		girl.flowerCounterArrow = Child("FlowerCounterArrow", go.transform);
+		girl.moreGamesArrow = Child("MoreGamesArrow", go.transform);
+		girl.flowerCounterArrow.SetActive(false);
+		girl.moreGamesArrow.SetActive(false);
 	}
 
 	static GameObject Child(string name, Transform parent, float x = 0f, float y = 0f, float z = 0f)

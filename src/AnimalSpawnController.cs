@@ -222,6 +222,8 @@ public class AnimalSpawnController : MonoBehaviour
 			if (longestStayTime < cooldownTime)
 				longestStayTime = cooldownTime;
 		}
+		
+		Invoke("Spawn", longestStayTime);
 	}
 	
 	/// <summary>
@@ -231,9 +233,10 @@ public class AnimalSpawnController : MonoBehaviour
 	private void SectorCentered (SectorController sectorController)
 	{
 		float min = GameVariablesManager.GetValueOrDefault<float>(GameVariableID.Animal_Min_Time_On_Sector, 10f);
-		float max = GameVariablesManager.GetValueOrDefault<float>(GameVariableID.Animal_Min_Time_On_Sector, 15f);
+		float max = GameVariablesManager.GetValueOrDefault<float>(GameVariableID.Animal_Max_Time_On_Sector, 15f);
 		float time = Random.Range(min,max);
 		CancelInvoke("InitialSpawn");
+		CancelInvoke("Spawn");
 		Invoke("InitialSpawn", time);
 	}
 }

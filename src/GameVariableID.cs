@@ -56,6 +56,7 @@ public enum GameVariableID
 	Animal_Low_Coin_Threshold_Reward_Min,
 	Animal_Max_Animals_On_Screen,
 	Animal_Min_Time_On_Sector,
+	Animal_Max_Time_On_Sector,
 
 	EPI_Rototiller_Cost,
 	EPI_Watering_Helper_Cost,

@@ -31,6 +31,14 @@ public class SectorController : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// The animal spawn locations placed in this sector.
+	/// </summary>
+	public AnimalSpawnLocation[] GetSpawnLocations()
+	{
+		return GetComponentsInChildren<AnimalSpawnLocation>();
+	}
+	
 	private void PlotClicked(GardenPlot plot)
 	{
 		if(gardenPlotClicked != null)

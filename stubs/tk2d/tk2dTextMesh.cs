@@ -4,6 +4,7 @@ using UnityEngine;
 public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = "";
+	public Color color = Color.white;
 
 	/// <summary>Builds the mesh from the text; nothing is drawn.</summary>
 	public void Commit() { }

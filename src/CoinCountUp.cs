@@ -1,0 +1,21 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Counts a coin display up by a reward that is already added, in about twenty frames, then
+/// removes its own object. Each count-up adds only its own amount, so several can run at once.
+/// </summary>
+public class CoinCountUp : MonoBehaviour
+{
+	public IEnumerator CountUp (int amount, CoinDisplay display)
+	{
+		int left = amount;
+		while (left > 0) {
+			int step = Mathf.Min(left, Mathf.Max(1, amount / 20));
+			left -= step;
+			display.SetShownCoins(display.shownCoins + step);
+			yield return null;
+		}
+		Destroy(gameObject);
+	}
+}
