@@ -16,6 +16,8 @@ public static class Program
 
 	public static void Main()
 	{
+		// A fixed seed, so that typed commands meet the same animals each run.
+		UnityEngine.Random.seed = 1;
 		Scenes.RegisterAll();
 		Host.LoadScene(FirstScene);
 		Host.Frames(1);
