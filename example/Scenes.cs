@@ -10,6 +10,7 @@ public static class Scenes
 	{
 		Host.RegisterScene("EmptyScene", () => { });
 		Host.RegisterScene("Garden", Garden);
+		Host.RegisterScene("Map", Map);
 	}
 
 	/// <summary>
@@ -109,6 +110,104 @@ public static class Scenes
 		tenth.emptyPlotTap = Hint(tenth.tapEmptyPlot);
 		tenth.nextTap = Hint(tenth.tapNext);
 		garden.tutorialRevamp8 = tenth;
+	}
+
+	/// <summary>
+	/// The Map: the camera, MapController (with its FadeWait, and the Map that pans the camera) on a
+	/// collider the size of the map that takes the drags, the home and the twelve neighbours'
+	/// houses, the conversation under the camera, and the tutorial's two map steps with their hints.
+	/// </summary>
+	static void Map()
+	{
+		GameObject cam = new GameObject("Camera");
+		cam.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		cam.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+		cam.AddComponent<UICamera>();
+
+		// The map is two screens wide and high, centred on the origin.
+		Transform houses = new GameObject("Houses").transform;
+		GameObject controller = Child("MapController", null, 0f, 0f, 10f);
+		controller.AddComponent<FadeWait>();
+		controller.AddComponent<BoxCollider>().size = new Vector3(2 * Screen.width, 2 * Screen.height, 1f);
+		MapController map = controller.AddComponent<MapController>();
+		map.map = controller.AddComponent<Map>();
+		map.map.camera = cam.AddComponent<tk2dCamera>();
+		map.map.cameraTransform = cam.transform;
+		map.map.scaleTransform = houses;
+		map.map.bounds = new Vector2(2 * Screen.width, 2 * Screen.height);
+
+		// The home in a corner, the neighbours in their order in rows of four.
+		map.home = MapHouse("Home", null, houses, -800f, -600f);
+		map.houses = new House[NeighborDataManager.GetAllNeighbors().Count];
+		for (int i = 0; i < map.houses.Length; i++)
+		{
+			map.houses[i] = MapHouse(NeighborDataManager.GetAllNeighbors()[i].key, NeighborDataManager.GetAllNeighbors()[i].key, houses, -700f + (i % 4) * 450f, -300f + (i / 4) * 450f);
+		}
+
+		// A tap anywhere on the conversation goes on with it.
+		GameObject talk = Child("Conversation", cam.transform, 0f, 0f, 400f);
+		talk.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 1f);
+		map.conversation = talk.AddComponent<MapNeighborConversation>();
+		map.conversation.playerParent = Child("Player", talk.transform, -300f, -200f).transform;
+		map.conversation.neighborParent = Child("Neighbor", talk.transform, 300f, -200f).transform;
+		talk.SetActive(false);
+
+		Transform tutorials = Child("Tutorials", cam.transform, 0f, 0f, 600f).transform;
+		map.tutorialRevamp3 = Child("TutorialRevamp3", tutorials).AddComponent<TutorialRevamp3>();
+		MapTutorialSteps(map.tutorialRevamp3, "cave", map.houses[0], map);
+		map.tutorialRevamp5 = Child("TutorialRevamp5", tutorials).AddComponent<TutorialRevamp5>();
+		MapTutorialSteps(map.tutorialRevamp5, "mansion", map.houses[1], map);
+	}
+
+	/// <summary>
+	/// A house of 200 by 160 for the neighbour's key (none for the home): its picture, the selection
+	/// overlay, the checkmark and, for a neighbour, its colour tags.
+	/// </summary>
+	static House MapHouse(string name, string key, Transform parent, float x, float y)
+	{
+		GameObject go = Child(name, parent, x, y);
+		go.AddComponent<BoxCollider>().size = new Vector3(200f, 160f, 1f);
+		House house = go.AddComponent<House>();
+		house.neighborKey = key;
+		house.house = Child("House", go.transform);
+		house.house.AddComponent<tk2dSprite>();
+		house.overlay = Child("Overlay", go.transform, 0f, 0f, -1f);
+		house.checkmark = Child("Checkmark", go.transform, 60f, 60f, -2f);
+		if (key != null)
+		{
+			house.colorIndicator = Child("ColorIndicator", go.transform, 0f, -100f, -1f).AddComponent<ColorIndicator>();
+			house.colorIndicator.sprites = new tk2dBaseSprite[3];
+			for (int i = 0; i < 3; i++) house.colorIndicator.sprites[i] = Child("Color" + (i + 1), house.colorIndicator.transform, -40f + i * 40f).AddComponent<tk2dSprite>();
+		}
+		return house;
+	}
+
+	/// <summary>
+	/// A map tutorial's objects (the helper starts inactive): the dark overlay, the layer its
+	/// neighbour's house is raised to, and the step layers with the tap hints on that house and on
+	/// the home, e.g. tapCave, caveParent, cave, caveTap, tapHome, home, homeTap.
+	/// </summary>
+	static void MapTutorialSteps(MonoBehaviour helper, string target, House house, MapController map)
+	{
+		string step = "tap" + char.ToUpper(target[0]) + target.Substring(1);
+		System.Type type = helper.GetType();
+		Child("Overlay", helper.transform).AddComponent<tk2dSprite>();
+		type.GetField(target + "Parent").SetValue(helper, Child("Raised", helper.transform, 0f, 0f, -20f).transform);
+		Steps(helper, step, "tapHome");
+		type.GetField(target).SetValue(helper, house);
+		type.GetField(target + "Tap").SetValue(helper, MapHint((GameObject)type.GetField(step).GetValue(helper), house));
+		type.GetField("home").SetValue(helper, map.home);
+		type.GetField("homeTap").SetValue(helper, MapHint((GameObject)type.GetField("tapHome").GetValue(helper), map.home));
+		type.GetField("conversation").SetValue(helper, map.conversation);
+		helper.gameObject.SetActive(false);
+	}
+
+	/// <summary>A tap hint on the house, as the camera first shows it.</summary>
+	static Tap MapHint(GameObject layer, House house)
+	{
+		Tap tap = Hint(layer);
+		tap.transform.localPosition = new Vector3(house.transform.localPosition.x, house.transform.localPosition.y, -30f);
+		return tap;
 	}
 
 	static GameObject Child(string name, Transform parent, float x = 0f, float y = 0f, float z = 0f)
