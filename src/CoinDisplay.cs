@@ -1,28 +1,31 @@
 using UnityEngine;
 
 /// <summary>
-/// The coin counter: a text with the player's coins. CreateCoins shows the current total; a reward
-/// that is already added is counted up on it by CoinCountUp through SetShownCoins.
+/// The coin counter: a text with CoinManager's total, kept up to date as coins are spent or added.
+/// A reward that is already added is held back from it while CoinCountUp counts it up.
 /// </summary>
 public class CoinDisplay : MonoBehaviour
 {
 	public tk2dTextMesh coinsLabel;
 	
-	public int shownCoins;
+	/// <summary>
+	/// Coins already added that the count-ups have not shown yet.
+	/// </summary>
+	public int heldCoins;
 	
-	void Start ()
+	void Update ()
 	{
-		CreateCoins();
+		ShowCoins();
 	}
 	
 	public void CreateCoins ()
 	{
-		SetShownCoins(CoinManager.GetTotal());
+		heldCoins = 0;
+		ShowCoins();
 	}
 	
-	public void SetShownCoins (int coins)
+	void ShowCoins ()
 	{
-		shownCoins = coins;
-		coinsLabel.text = coins.ToString();
+		coinsLabel.text = (CoinManager.GetTotal() - heldCoins).ToString();
 	}
 }

@@ -70,6 +70,9 @@ public class ExpandedPlotTests : GameTest
 		Assert.Equal(Slot.State.Bloom, plot.GetSlot(2).state);
 		Assert.Equal(Slot.State.Hole, plot.GetSlot(3).state);
 		Assert.False(View(2).priceTag.activeSelf);
+		Tap("CloseButton");
+		Host.Seconds(1f);
+		Assert.Equal("5", Host.Find("UI/Coins/Label").GetComponent<tk2dTextMesh>().text);
 	}
 
 	[Fact]

@@ -128,21 +128,21 @@ public class MapTests : GameTest
 		Open();
 
 		Assert.Contains("MANSION", data.defeatedNeighbors);
-		Assert.Equal(100, data.realCoins);
+		Assert.Equal(250, data.realCoins);
 		Assert.NotNull(At("Houses/MANSION/House/Map_HouseComplete_Fireworks(Clone)"));
 		Assert.False(Checked("MANSION"));
 		Host.Seconds(3.5f);
 		Assert.True(Checked("MANSION"));
 		ForgetLoadedPlayerData();
-		Assert.Equal(100, PlayerDataSerializer.GetPlayerData().realCoins);
+		Assert.Equal(250, PlayerDataSerializer.GetPlayerData().realCoins);
 
 		// Coming back from the Garden pays nothing more; a win over a defeated neighbour pays less.
 		Open();
-		Assert.Equal(100, data.realCoins);
+		Assert.Equal(250, data.realCoins);
 		SceneDataManager.Set("SelectedNeighbor", "CAVE");
 		SceneDataManager.Set("WonLastGame", true);
 		Open();
-		Assert.Equal(110, data.realCoins);
+		Assert.Equal(260, data.realCoins);
 		Assert.Single(data.defeatedNeighbors.FindAll(k => k == "CAVE"));
 	}
 
@@ -205,8 +205,8 @@ public class MapTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(2, "TutorialRevamp3", "Cave", "CAVE", 50)]
-	[InlineData(4, "TutorialRevamp5", "Mansion", "MANSION", 100)]
+	[InlineData(2, "TutorialRevamp3", "Cave", "CAVE", 200)]
+	[InlineData(4, "TutorialRevamp5", "Mansion", "MANSION", 250)]
 	public void TutorialStepWinsItsNeighbourOnTheMapHearsItsThanksAndGoesHome(int step, string helper, string target, string key, int coins)
 	{
 		AtTutorialStep(step);
