@@ -10,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a reset engine, the scenes registered, a fresh GAME_DATA_PATH folder, and the
-/// game's caches of the save, the scene data and the store emptied. Each test ends by leaving its
-/// scene, whose OnDestroy unhooks the static events and escape handlers.
+/// game's caches of the save, the scene data, the store and the map popup's listeners emptied. Each
+/// test ends by leaving its scene, whose OnDestroy unhooks the static events and escape handlers.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
 		StoreManager.purchaseComplete = null;
 		StoreManager.storeVisited = null;
 		StoreManager.storeVisitFailed = null;
+		MapNeighborPopup.mapNeighborPopupCreated = null;
 	}
 
 	public void Dispose()
