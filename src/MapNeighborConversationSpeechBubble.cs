@@ -2,49 +2,23 @@ using UnityEngine;
 
 /// <summary>
 /// The speech bubble of a map conversation (Prefabs/SpeechBubble, and SpeechBubbleRight for the
-/// flipped side): the text comes out a letter at a time and then the voice line plays; a click
-/// shows the rest at once. It can show the neighbour's three colours beside the text.
+/// flipped side): Lily's bubble without the tap-anywhere hint, whose voice line plays once the text
+/// is out. It can show the neighbour's three colours beside the text.
 /// </summary>
-public class MapNeighborConversationSpeechBubble : MonoBehaviour
+public class MapNeighborConversationSpeechBubble : TutorialSpeechBubble
 {
 	public enum Animation
 	{
 		SHOW_FADE_LETTER_THEN_SOUND
 	}
 	
-	public tk2dTextMesh textMesh;
 	public ColorIndicator colorIndicator;
-	public float secondsPerLetter = 0.03f;
 	
-	private string text = "";
 	private string audio;
-	private int shownLength;
-	private float elapsed;
-	
-	private void Update()
-	{
-		if(!IsAnimating())
-		{
-			return;
-		}
-		
-		elapsed += Time.deltaTime;
-		while(elapsed >= secondsPerLetter && IsAnimating())
-		{
-			elapsed -= secondsPerLetter;
-			shownLength++;
-		}
-		ShowText();
-	}
 	
 	public void SetIndicatorColors(Flower.Color colorA, Flower.Color colorB, Flower.Color colorC)
 	{
 		colorIndicator.SetColors(colorA, colorB, colorC);
-	}
-	
-	public void SetText(string _text)
-	{
-		text = _text;
 	}
 	
 	/// <summary>
@@ -66,7 +40,8 @@ public class MapNeighborConversationSpeechBubble : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// SHOW_FADE_LETTER_THEN_SOUND is the only animation.
+	/// SHOW_FADE_LETTER_THEN_SOUND is the only animation: the text from its first letter, then the
+	/// voice line.
 	/// </summary>
 	public void Animate(int animation)
 	{
@@ -75,24 +50,12 @@ public class MapNeighborConversationSpeechBubble : MonoBehaviour
 		ShowText();
 	}
 	
-	public bool IsAnimating()
-	{
-		return shownLength < text.Length;
-	}
-	
-	public void Clicked()
-	{
-		shownLength = text.Length;
-		ShowText();
-	}
-	
 	/// <summary>
 	/// The voice line plays once, when the whole text is out.
 	/// </summary>
-	private void ShowText()
+	protected override void ShowText()
 	{
-		textMesh.text = text.Substring(0, shownLength);
-		textMesh.Commit();
+		base.ShowText();
 		if(!IsAnimating() && audio != null)
 		{
 			NGUITools.PlaySound(Resources.Load(audio, typeof(AudioClip)) as AudioClip);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Lily's speech bubble: SetText reveals the text a letter at a time; a click finishes it at once.
-/// The tap-anywhere hint shows once the whole text is out.
+/// The tap-anywhere hint, where the bubble has one, shows once the whole text is out.
 /// </summary>
 public class TutorialSpeechBubble : MonoBehaviour
 {
@@ -11,8 +11,8 @@ public class TutorialSpeechBubble : MonoBehaviour
 	public float secondsPerLetter = 0.03f;
 	
 	private string text = "";
-	private int shownLength;
-	private float elapsed;
+	protected int shownLength;
+	protected float elapsed;
 	
 	private void Update()
 	{
@@ -57,10 +57,13 @@ public class TutorialSpeechBubble : MonoBehaviour
 		ShowText();
 	}
 	
-	private void ShowText()
+	protected virtual void ShowText()
 	{
 		textMesh.text = text.Substring(0, shownLength);
 		textMesh.Commit();
-		tapAnywhereToContinue.SetActive(!IsAnimating());
+		if(tapAnywhereToContinue != null)
+		{
+			tapAnywhereToContinue.SetActive(!IsAnimating());
+		}
 	}
 }
