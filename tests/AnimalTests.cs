@@ -95,6 +95,18 @@ public class AnimalTests : GameTest
 	}
 
 	[Fact]
+	public void APlayerLowOnCoinsIsGivenMoreThanTheAnimalsOwnReward()
+	{
+		// At the first neighbour an animal's own reward is 5 to 10; at 20 coins or fewer it is 10 to 20.
+		data.realCoins = 0;
+		Open();
+
+		UICamera.Tap(NextAnimal().gameObject);
+
+		Assert.InRange(data.promisedCoins, 11, 20);
+	}
+
+	[Fact]
 	public void AnUntappedAnimalSinksAfterItsStayAndFreesItsSlot()
 	{
 		Open();
