@@ -64,4 +64,17 @@ public class ConsolidatedBasket {
 		}
 		return 0;
 	}
+	
+	public string GetFlower(Flower.Color color) {
+		switch(color) {
+		case Flower.Color.Red: return redFlower;
+		case Flower.Color.Orange: return orangeFlower;
+		case Flower.Color.Yellow: return yellowFlower;
+		case Flower.Color.Green: return greenFlower;
+		case Flower.Color.Blue: return blueFlower;
+		case Flower.Color.Purple: return purpleFlower;
+		case Flower.Color.Pink: return pinkFlower;
+		}
+		return null;
+	}
 }

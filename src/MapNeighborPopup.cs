@@ -35,7 +35,7 @@ public class MapNeighborPopup : MonoBehaviour
 		Basket basket = new Basket();
 		for(int i = 0; i < colors.Length; i++)
 		{
-			string flower = GetFlower(consolidatedBasket, colors[i]);
+			string flower = consolidatedBasket.GetFlower(colors[i]);
 			if(flower != null)
 			{
 				basket.SetFlowerToSlot(flower, i, consolidatedBasket.GetAmount(colors[i]));
@@ -50,21 +50,6 @@ public class MapNeighborPopup : MonoBehaviour
 		{
 			mapNeighborPopupCreated(this);
 		}
-	}
-	
-	private static string GetFlower(ConsolidatedBasket basket, Flower.Color color)
-	{
-		switch(color)
-		{
-		case Flower.Color.Red: return basket.redFlower;
-		case Flower.Color.Orange: return basket.orangeFlower;
-		case Flower.Color.Yellow: return basket.yellowFlower;
-		case Flower.Color.Green: return basket.greenFlower;
-		case Flower.Color.Blue: return basket.blueFlower;
-		case Flower.Color.Purple: return basket.purpleFlower;
-		case Flower.Color.Pink: return basket.pinkFlower;
-		}
-		return null;
 	}
 	
 	public void VisitClicked()
