@@ -286,7 +286,8 @@ public static class Scenes
 		loosen.gopher.diggingParticleParent = loosen.gopher.transform;
 		loosen.dirtCollider = PlanterArea(loosen.transform, "DirtArea", 600f, 200f);
 		loosen.dirtParent = Child("Dirt", loosen.transform).transform;
-		loosen.dirtPrefabs = new GameObject[] { Resources.Load("Prefabs/Planter/Dirt") as GameObject };
+		GameObject dirt = Resources.Load("Prefabs/Planter/Dirt") as GameObject;
+		loosen.dirtPrefabs = new GameObject[] { dirt };
 		loosen.dirtParticleParent = loosen.transform;
 
 		PlanterPourFertilizer fertilizer = PlanterStepAt<PlanterPourFertilizer>(steps, "Fertilizer", helper, "Goat");
@@ -310,7 +311,6 @@ public static class Scenes
 		mix.pig.soilParticleParent = mix.pig.transform;
 
 		// Pressing anywhere on the digging and seedling steps works the soil.
-		GameObject dirt = Resources.Load("Prefabs/Planter/Dirt") as GameObject;
 		PlanterSwipeTrowel dig = PlanterStepAt<PlanterSwipeTrowel>(steps, "Dig", helper, "Mutt");
 		dig.swipeCollider = PlanterArea(dig.transform, null, 1000f, 600f);
 		dig.hole = Child("Hole", dig.transform, 100f, -120f).transform;
