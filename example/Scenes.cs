@@ -170,7 +170,7 @@ public static class Scenes
 		controller.AddComponent<BoxCollider>().size = new Vector3(2 * Screen.width, 2 * Screen.height, 1f);
 		MapController map = controller.AddComponent<MapController>();
 		map.map = controller.AddComponent<Map>();
-		map.map.camera = cam.AddComponent<tk2dCamera>();
+		map.map.camera = cam.GetComponent<tk2dCamera>();
 		map.map.cameraTransform = cam.transform;
 		map.map.scaleTransform = houses;
 		map.map.bounds = new Vector2(2 * Screen.width, 2 * Screen.height);
@@ -216,7 +216,12 @@ public static class Scenes
 		{
 			house.colorIndicator = Child("ColorIndicator", go.transform, 0f, -100f, -1f).AddComponent<ColorIndicator>();
 			house.colorIndicator.sprites = new tk2dBaseSprite[3];
-			for (int i = 0; i < 3; i++) house.colorIndicator.sprites[i] = Child("Color" + (i + 1), house.colorIndicator.transform, -40f + i * 40f).AddComponent<tk2dSprite>();
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject tag = Child("Color" + (i + 1), house.colorIndicator.transform, -40f + i * 40f);
+				tag.AddComponent<MeshRenderer>();
+				house.colorIndicator.sprites[i] = tag.AddComponent<tk2dSprite>();
+			}
 		}
 		return house;
 	}

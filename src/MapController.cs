@@ -38,6 +38,13 @@ public class MapController : MonoBehaviour, EscapeKeyHandler
 			{
 				houses[i].ShowCheckmark();
 			}
+			// A locked neighbour opens once the map or everything is unlocked.
+			Neighbor neighbor = NeighborDataManager.GetNeighborWithKey(houses[i].neighborKey);
+			if(neighbor != null && neighbor.locked && !playerData.unlockMap && !playerData.unlockAll)
+			{
+				houses[i].DisableSelection();
+				houses[i].EnableGrayscaleColorIndicator();
+			}
 		}
 		
 		// Back from a won visit: the win is recorded once, so a later return from the Garden does

@@ -6,7 +6,7 @@ using UnityEngine;
 /// basket to the Neighbor scene; before the tutorial's first neighbour game a basket that meets the
 /// neighbour's minimum wins here on the map instead. Closing tells whether the neighbour was won.
 /// </summary>
-public class MapNeighborPopup : MonoBehaviour
+public class MapNeighborPopup : MonoBehaviour, EscapeKeyHandler
 {
 	public delegate void MapNeighborPopupCreated(MapNeighborPopup popup);
 	public static MapNeighborPopupCreated mapNeighborPopupCreated;
@@ -19,6 +19,16 @@ public class MapNeighborPopup : MonoBehaviour
 	public GardenBasketMeter meter;
 	
 	private Neighbor neighbor;
+	
+	private void Awake()
+	{
+		EscapeKeyListener.Add(this);
+	}
+	
+	private void OnDestroy()
+	{
+		EscapeKeyListener.Remove(this);
+	}
 	
 	/// <summary>
 	/// The basket goes to the scene data at once, since FlowerRequirement reads the meter's values
@@ -78,5 +88,17 @@ public class MapNeighborPopup : MonoBehaviour
 			closed(this, neighbor.key, win);
 		}
 		Destroy(gameObject);
+	}
+	
+	public bool EscapeKeyPressed()
+	{
+		// During the tutorial Escape is consumed but does not close the popup.
+		if(!TutorialManager.IsTutorialFinished())
+		{
+			return true;
+		}
+		
+		CloseClicked();
+		return true;
 	}
 }

@@ -117,6 +117,27 @@ public class MapTests : GameTest
 		Assert.Null(Popup());
 		Assert.False(At("Houses/MANSION/Overlay").activeSelf);
 		Assert.DoesNotContain("MANSION", data.defeatedNeighbors);
+
+		// Escape closes an open popup first and leaves the Map up.
+		Tap("Houses/MANSION");
+		Host.PressKey(KeyCode.Escape);
+		Host.Seconds(1f);
+		Assert.Null(Popup());
+		Assert.Equal("Map", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LockedNeighboursHouseOpensOnlyOnceTheMapIsUnlocked()
+	{
+		Open();
+		Tap("Houses/ISLAND");
+		Assert.Null(Popup());
+		Assert.Equal("Grayscale", At("Houses/ISLAND/ColorIndicator/Color1").renderer.material.shader.name);
+
+		data.unlockMap = true;
+		Open();
+		Tap("Houses/ISLAND");
+		Assert.Equal("The Island", Popup().nameLabel.text);
 	}
 
 	[Fact]
