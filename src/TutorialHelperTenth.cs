@@ -167,6 +167,12 @@ public class TutorialHelperTenth : MonoBehaviour
 		// always starts from the same state.
 		PlayerData playerData = PlayerDataSerializer.GetPlayerData();
 
+		// Refunds the mystery flower bought during the tutorial at the first mystery flower's price.
+		// The counter is zeroed before the refund saves, so running Init again cannot refund it twice.
+		int refund = playerData.tutorialMysteryFlowerBought * MysteryFlowerDataManager.GetMysteryFlowerAtIndex(0).price;
+		playerData.tutorialMysteryFlowerBought = 0;
+		CoinManager.AddReal(refund);
+
 		playerData.currentNeighbor = 2;
 		playerData.currentMysteryFlowerIndex = 0;
 		playerData.highestFreeSector = 0;

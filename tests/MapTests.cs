@@ -149,21 +149,21 @@ public class MapTests : GameTest
 		Open();
 
 		Assert.Contains("MANSION", data.defeatedNeighbors);
-		Assert.Equal(250, data.realCoins);
+		Assert.Equal(450, data.realCoins);
 		Assert.NotNull(At("Houses/MANSION/House/Map_HouseComplete_Fireworks(Clone)"));
 		Assert.False(Checked("MANSION"));
 		Host.Seconds(3.5f);
 		Assert.True(Checked("MANSION"));
 		ForgetLoadedPlayerData();
-		Assert.Equal(250, PlayerDataSerializer.GetPlayerData().realCoins);
+		Assert.Equal(450, PlayerDataSerializer.GetPlayerData().realCoins);
 
 		// Coming back from the Garden pays nothing more; a win over a defeated neighbour pays less.
 		Open();
-		Assert.Equal(250, data.realCoins);
+		Assert.Equal(450, data.realCoins);
 		SceneDataManager.Set("SelectedNeighbor", "CAVE");
 		SceneDataManager.Set("WonLastGame", true);
 		Open();
-		Assert.Equal(260, data.realCoins);
+		Assert.Equal(460, data.realCoins);
 		Assert.Single(data.defeatedNeighbors.FindAll(k => k == "CAVE"));
 	}
 
@@ -227,7 +227,7 @@ public class MapTests : GameTest
 
 	[Theory]
 	[InlineData(2, "TutorialRevamp3", "Cave", "CAVE", 200)]
-	[InlineData(4, "TutorialRevamp5", "Mansion", "MANSION", 250)]
+	[InlineData(4, "TutorialRevamp5", "Mansion", "MANSION", 450)]
 	public void TutorialStepWinsItsNeighbourOnTheMapHearsItsThanksAndGoesHome(int step, string helper, string target, string key, int coins)
 	{
 		AtTutorialStep(step);

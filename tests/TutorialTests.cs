@@ -186,6 +186,19 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
+	public void Step7StartedAgainGivesBackTheMysteryFlowerBoughtBeforeTheQuitOnce()
+	{
+		data.tutorialMysteryFlowerBought = 1;
+		Open(TutorialManager.Tutorial.BuyNewFlower);
+		Assert.Equal(50, Saved().realCoins);
+		Assert.Equal(0, Saved().tutorialMysteryFlowerBought);
+
+		data = Saved();
+		Open(TutorialManager.Tutorial.BuyNewFlower);
+		Assert.Equal(50, Saved().realCoins);
+	}
+
+	[Fact]
 	public void LeavingAtTheMarketStepLeavesNoHintForAStoreOpenedElsewhere()
 	{
 		Open(TutorialManager.Tutorial.BuyNewFlower);
