@@ -21,7 +21,8 @@ public class ColorizablePart : MonoBehaviour
 	public void ChangeSprite(string resourcePath, string suffix, ColorInfo colorInfo)
 	{
 		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
-		sprite.SetSprite(sprite.Collection.spriteDefinitions[sprite.spriteId].name + suffix);
+		tk2dSpriteCollectionData collection = ((GameObject)Resources.Load(resourcePath)).GetComponent<tk2dSpriteCollectionData>();
+		sprite.SetSprite(collection, sprite.Collection.spriteDefinitions[sprite.spriteId].name + suffix);
 		Colorize(colorInfo);
 	}
 }

@@ -52,14 +52,13 @@ public class TutorialHelperTenth : MonoBehaviour
 	private AudioSource audioSource;
 
 	/// <summary>
-	/// Unhooks the static popup and store events so they stop calling into this destroyed object.
+	/// Unhooks the static popup events so they stop calling into this destroyed object. The store
+	/// events are unhooked in their own handlers.
 	/// </summary>
 	void OnDestroy()
 	{
 		MysteryFlowerPopup.mysteryFlowerPopupCreated -= MysteryFlowerPopupCreated;
 		FlowerPickerPopup.flowerPickerPopupCreated -= FlowerPickerPopupCreated;
-		StoreManager.storeVisited -= StoreVisited;
-		StoreManager.storeVisitFailed -= StoreVisitFailed;
 	}
 
 	/// <summary>

@@ -21,7 +21,6 @@ public class AnimalTests : GameTest
 		data.realCoins = 100;
 		// The girl's place in her hints outlives the scene.
 		typeof(Girl).GetField("filler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-		Host.RegisterScene("Map", () => new GameObject("Map").AddComponent<FadeWait>().done = true);
 	}
 
 	static void Open()

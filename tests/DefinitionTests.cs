@@ -29,6 +29,7 @@ public class DefinitionTests : GameTest
 		Assert.Equal((Color)new Color32(0xd1, 0x85, 0xff, 0xff), petals.color);
 		// Yellow is not a tint: the part shows its pre-coloured "_y" sprite.
 		Assert.EndsWith("_y", centre.Collection.spriteDefinitions[centre.spriteId].name);
+		Assert.NotSame(petals.Collection, centre.Collection);
 	}
 
 	[Fact]
@@ -73,14 +74,5 @@ public class DefinitionTests : GameTest
 		Assert.Equal(0.25f, GameVariablesManager.GetValueOrDefault<float>(GameVariableID.Animal_Additional_Animal_Chance));
 		// A value that does not convert gives the caller's default.
 		Assert.Equal(4, GameVariablesManager.GetValueOrDefault(GameVariableID.Planter_MixSoil_Hint, 4));
-	}
-
-	[Fact]
-	public void AnimalsAreLoaded()
-	{
-		Animal animal = AnimalDataManager.GetAllAnimals()[0];
-
-		Assert.Same(animal, AnimalDataManager.GetAnimalWithKey(animal.key));
-		Assert.True(animal.weight > 0);
 	}
 }

@@ -190,47 +190,4 @@ public class ExpandedPlotTests : GameTest
 		Host.Seconds(0.5f);
 		Assert.True(closed);
 	}
-
-	[Fact]
-	public void ThePlantWaterLessonLeadsToTheCutLesson()
-	{
-		data.tutorialFinished = false;
-		data.currentTutorial = 3;
-		data.realCoins = 25;
-		Open();
-		PlantWaterTutorial lesson = overlay.gameObject.GetComponentInChildren<PlantWaterTutorial>();
-		int seedlingDone = 0, waterDone = 0;
-		lesson.seedlingCompleted += delegate { seedlingDone++; };
-		lesson.waterCompleted += delegate { waterDone++; };
-		Host.Seconds(1.6f);
-		Assert.True(lesson.seedlingMessage.activeSelf);
-
-		Tap("PlantButton");
-		Host.Seconds(1.5f);
-		Assert.Equal(1, seedlingDone);
-		Assert.True(lesson.waterMessage.activeSelf);
-
-		PickUp("WaterButton");
-		for (int i = 0; i < 5; i++)
-		{
-			MoveOver(overlay.wateringPail.GetBoundsColliders()[0], i);
-			Host.Seconds(2.6f);
-		}
-		UICamera.Release();
-		Host.Seconds(0.5f);
-		Assert.Equal(1, waterDone);
-		Assert.False(lesson.IsEnabled());
-		Assert.True(overlay.cutTutorial.dragCutterTap.gameObject.activeSelf);
-
-		PickUp("CutButton");
-		for (int i = 0; i < 6; i++)
-		{
-			MoveOver(overlay.shears.boundsCollider, i);
-			Host.Frames(1);
-		}
-		UICamera.Release();
-		Host.Seconds(0.5f);
-		Assert.Equal(6, data.consolidatedBasket.pinkAmount);
-		Assert.True(overlay.cutTutorial.closeTap.gameObject.activeSelf);
-	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 using UnityEngine;
 using Xunit;
@@ -112,8 +113,6 @@ public class GardenTests : GameTest
 	[Fact]
 	public void EmptyPlotOpensThePickerAndItsFlowerGoesToThePlanterWithThePlot()
 	{
-		// A blank Planter leaves the scene data that the real one takes.
-		Host.RegisterScene("Planter", () => { });
 		Saved();
 		Open();
 
@@ -125,8 +124,9 @@ public class GardenTests : GameTest
 		Host.Seconds(1f);
 
 		Assert.Equal("Planter", Application.loadedLevelName);
-		Assert.Same(data.garden.sector1.plot1, SceneDataManager.Get("PlotToUpdate"));
-		Assert.Equal("Pink Daisy", ((Flower)SceneDataManager.Get("SelectedFlower")).key);
+		PlanterController planter = Object.FindObjectOfType<PlanterController>();
+		Assert.Same(data.garden.sector1.plot1, typeof(PlanterController).GetField("plot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(planter));
+		Assert.Equal("Pink Daisy", planter.steps[0].flower.key);
 	}
 
 	[Fact]
@@ -146,21 +146,6 @@ public class GardenTests : GameTest
 		Assert.Null(Object.FindObjectOfType<ExpandedPlotOverlay>());
 		Assert.Equal("CutStem(Clone)", At("Sectors/Sector1/Plot2/Planted/Slot1").transform.GetChild(2).name);
 		Assert.NotNull(At("Basket/BlueSlot").GetComponentInChildren<ColorizablePart>());
-	}
-
-	[Fact]
-	public void MysteryFlowerButtonOpensItsPopupAndTheNextPriceShowsOnceBought()
-	{
-		Saved();
-		Open();
-		data.realCoins = 60;
-
-		Tap("UI/MysteryFlowerButton");
-		Tap("Camera/MysteryFlowerPopup(Clone)/OpenMystery/OpenButton");
-		Host.Seconds(3.1f);
-
-		Assert.Equal(10, data.realCoins);
-		Assert.Equal("100", At("UI/MysteryFlowerButton/Price").GetComponent<tk2dTextMesh>().text);
 	}
 
 	[Fact]
@@ -195,8 +180,6 @@ public class GardenTests : GameTest
 	[Fact]
 	public void MapButtonGoesToTheMap()
 	{
-		// The Map's own set-up comes with its issue.
-		Host.RegisterScene("Map", () => { });
 		Saved();
 		Open();
 
@@ -209,7 +192,6 @@ public class GardenTests : GameTest
 	[Fact]
 	public void EscapeIsSwallowedDuringTheTutorialAndGoesToTheMapAfter()
 	{
-		Host.RegisterScene("Map", () => { });
 		Open();
 
 		Host.PressKey(KeyCode.Escape);

@@ -14,8 +14,6 @@ public class MapTests : GameTest
 
 	public MapTests()
 	{
-		// The Neighbor scene's own set-up comes with its issue.
-		Host.RegisterScene("Neighbor", () => { });
 		data = PlayerDataSerializer.GetPlayerData();
 		data.tutorialStarted = true;
 		data.tutorialFinished = true;

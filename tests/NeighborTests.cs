@@ -24,7 +24,6 @@ public class NeighborTests : GameTest
 
 	void Start()
 	{
-		Host.RegisterScene("Map", () => { });
 		Host.LoadScene("Neighbor");
 		Host.Frames(1);
 		game = Object.FindObjectOfType<NeighborGameController>();

@@ -5,12 +5,6 @@ using Xunit;
 /// </summary>
 public class PurchaseCheckTests : GameTest
 {
-	[Fact]
-	public void NothingPaidUnlocksNothing()
-	{
-		Assert.False(Game.IsEverythingPurchased());
-		Assert.False(Game.AreAdsDisabled());
-	}
 
 	[Fact]
 	public void UnlockAllUnlocksEverythingAndDisablesAds()

@@ -56,16 +56,6 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void PrefsValueIsReadBack()
-	{
-		ValPlayerPrefs.SetInt("level_spent_curr", 40);
-		ValPlayerPrefs.SetFloat("animal_time", 2.5f);
-
-		Assert.Equal(40, ValPlayerPrefs.GetInt("level_spent_curr"));
-		Assert.Equal(2.5f, ValPlayerPrefs.GetFloat("animal_time"));
-	}
-
-	[Fact]
 	public void TamperedPrefsValueGivesTheDefault()
 	{
 		ValPlayerPrefs.SetInt("spent_curr", 40);

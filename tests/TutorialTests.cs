@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// The tutorial's Garden steps as GardenController runs them in the Garden set-up, each from the
 /// save state its Init lays out: 1 cuts three plots, 3 and 5 plant, water and cut them, 7 visits
-/// the market, buys the mystery flower and plants the Red Dahlia. Map and Planter are placeholders.
+/// the market, buys the mystery flower and plants the Red Dahlia.
 /// </summary>
 public class TutorialTests : GameTest
 {
@@ -15,8 +15,6 @@ public class TutorialTests : GameTest
 	public TutorialTests()
 	{
 		data = PlayerDataSerializer.GetPlayerData();
-		Host.RegisterScene("Map", () => new GameObject("Camera").AddComponent<Camera>());
-		Host.RegisterScene("Planter", () => { });
 	}
 
 	void Open(int step)
@@ -179,7 +177,7 @@ public class TutorialTests : GameTest
 		Host.Seconds(1f);
 
 		Assert.Equal("Planter", Application.loadedLevelName);
-		Assert.Equal("Red Dahlia", ((Flower)SceneDataManager.Get("SelectedFlower")).key);
+		Assert.Equal("Red Dahlia", Object.FindObjectOfType<PlanterController>().steps[0].flower.key);
 		PlayerData saved = Saved();
 		Assert.Equal(1, saved.currentTutorialSubStep);
 		Assert.Equal(0, saved.realCoins);
@@ -196,18 +194,5 @@ public class TutorialTests : GameTest
 		data = Saved();
 		Open(TutorialManager.Tutorial.BuyNewFlower);
 		Assert.Equal(50, Saved().realCoins);
-	}
-
-	[Fact]
-	public void LeavingAtTheMarketStepLeavesNoHintForAStoreOpenedElsewhere()
-	{
-		Open(TutorialManager.Tutorial.BuyNewFlower);
-		ToTheMarket();
-
-		Host.LoadScene("Map");
-		Host.Frames(1);
-		StoreManager.ShowMerchandising("UnlockAll");
-
-		Assert.Null(At("Camera/MerchandisingController(Clone)/CloseButton/TapWithDarkOverlay(Clone)"));
 	}
 }

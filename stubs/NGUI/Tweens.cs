@@ -1,4 +1,4 @@
-// Stand-in for NGUI (TweenPosition, TweenScale, TweenRotation, TweenColor) and the project's tk2d tweens (TweenColorTk2d, TweenAlphaTk2d).
+// Stand-in for NGUI (TweenPosition, TweenScale, TweenRotation, TweenColor).
 using UnityEngine;
 
 /// <summary>Tweens the local position.</summary>
@@ -62,53 +62,6 @@ public class TweenColor : UITweener
 		TweenColor comp = Begin<TweenColor>(go, duration);
 		comp.from = comp.value;
 		comp.to = color;
-		comp.Finish();
-		return comp;
-	}
-}
-
-/// <summary>Tweens the colour of the object's 2D Toolkit sprite.</summary>
-public class TweenColorTk2d : UITweener
-{
-	public Color from = Color.white, to = Color.white;
-
-	protected override void OnUpdate(float f)
-	{
-		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
-		if (sprite != null) sprite.color = Color.Lerp(from, to, f);
-	}
-
-	public static TweenColorTk2d Begin(GameObject go, float duration, Color color)
-	{
-		TweenColorTk2d comp = Begin<TweenColorTk2d>(go, duration);
-		tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
-		comp.from = sprite != null ? sprite.color : color;
-		comp.to = color;
-		comp.Finish();
-		return comp;
-	}
-}
-
-/// <summary>Tweens the alpha of the object's 2D Toolkit sprite.</summary>
-public class TweenAlphaTk2d : UITweener
-{
-	public float from = 1f, to = 1f;
-
-	protected override void OnUpdate(float f)
-	{
-		tk2dBaseSprite sprite = GetComponent<tk2dBaseSprite>();
-		if (sprite == null) return;
-		Color c = sprite.color;
-		c.a = Mathf.Lerp(from, to, f);
-		sprite.color = c;
-	}
-
-	public static TweenAlphaTk2d Begin(GameObject go, float duration, float alpha)
-	{
-		TweenAlphaTk2d comp = Begin<TweenAlphaTk2d>(go, duration);
-		tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
-		comp.from = sprite != null ? sprite.color.a : alpha;
-		comp.to = alpha;
 		comp.Finish();
 		return comp;
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics

@@ -7,11 +7,16 @@ public class tk2dBaseSprite : MonoBehaviour
 	/// <summary>Index of the sprite in the collection.</summary>
 	public int spriteId;
 
-	/// <summary>The sprite collection (atlas); one stands for all of them.</summary>
-	public tk2dSpriteCollectionData Collection { get { return tk2dSpriteCollectionData.Shared; } }
+	tk2dSpriteCollectionData collection;
+
+	/// <summary>The sprite collection (atlas); one stands for all of them until another is set.</summary>
+	public tk2dSpriteCollectionData Collection { get { return (object)collection != null ? collection : tk2dSpriteCollectionData.Shared; } }
 
 	/// <summary>Shows the sprite of that name.</summary>
 	public void SetSprite(string name) { spriteId = Collection.GetSpriteIdByName(name); }
+
+	/// <summary>Shows the sprite of that name from the collection given.</summary>
+	public void SetSprite(tk2dSpriteCollectionData newCollection, string name) { collection = newCollection; SetSprite(name); }
 }
 
 public class tk2dSprite : tk2dBaseSprite

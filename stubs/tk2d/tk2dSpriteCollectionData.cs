@@ -1,10 +1,10 @@
-// Stand-in for 2D Toolkit (tk2dSpriteCollectionData, tk2dSpriteDefinition): a sprite atlas's material, texture and sprites.
+// Stand-in for 2D Toolkit (tk2dSpriteCollectionData, tk2dSpriteDefinition): a sprite atlas's material, texture and sprites, a component of the collection's prefab.
 using System.Collections.Generic;
 using UnityEngine;
 
-public class tk2dSpriteCollectionData
+public class tk2dSpriteCollectionData : MonoBehaviour
 {
-	/// <summary>The one collection every sprite uses: the art is not here.</summary>
+	/// <summary>The one collection every sprite uses until another is set: the art is not here.</summary>
 	public static readonly tk2dSpriteCollectionData Shared = new tk2dSpriteCollectionData();
 
 	public Material[] materials;
