@@ -73,11 +73,11 @@ public class FadeOverlay : MonoBehaviour
 		FadeWait[] wait = FindObjectsOfType( typeof( FadeWait ) ) as FadeWait[];
 		for (int i = 0; i < wait.Length; i++) 
 		{
-			// Skips any destroyed since they were found.
+			// Skips any destroyed since they were found, or while they are waited for.
 			if ( wait[i] == null )
 				continue;
 
-			while ( wait[i].ShouldWait() ) yield return null;
+			while ( wait[i] != null && wait[i].ShouldWait() ) yield return null;
 		}
 
 		yield return null;

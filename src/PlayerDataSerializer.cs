@@ -71,7 +71,7 @@ public class PlayerDataSerializer {
 	            }
 	        }
 		}
-		catch(Exception) { } //Malformed meaning nothing exists
+		catch(Exception e) when (!(e is IOException)) { } //Malformed meaning nothing exists; a file that can't be read now is not replaced
 		return default(T);
 	    
 	} 

@@ -84,11 +84,17 @@ public sealed class ValPlayerPrefs
 
 	/// <summary>
 	/// Runs before any member is used, so entries already on disk are in the hashtables before the
-	/// first Set or Restore.
+	/// first Set or Restore. A corrupt or truncated file leaves them empty.
 	/// </summary>
 	static ValPlayerPrefs()
 	{
-		LoadPermanentEntries();
+		try
+		{
+			LoadPermanentEntries();
+		}
+		catch (Exception)
+		{
+		}
 	}
 
 	/// <summary>

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Runtime.Loader;
 
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,24 @@ public class SaveTests : GameTest
 		Assert.Equal(4, read.basket.GetFlowerAmount("Red Rose"));
 		Assert.Equal("Pink Daisy", read.consolidatedBasket.pinkFlower);
 		Assert.Equal(5, read.consolidatedBasket.GetAmount(Flower.Color.Pink));
+	}
+
+	[Fact]
+	public void SaveThatCannotBeOpenedNowIsNotReplaced()
+	{
+		PlayerData data = PlayerDataSerializer.GetPlayerData();
+		data.realCoins = 120;
+		PlayerDataSerializer.Serialize();
+		ForgetLoadedPlayerData();
+
+		// Held open by another reader, the file cannot be opened for the game's read.
+		using (File.Open(Path.Combine(Application.persistentDataPath, "pd.sq3"), FileMode.Open, FileAccess.Read, FileShare.Read))
+		{
+			Assert.Throws<IOException>(() => PlayerDataSerializer.GetPlayerData());
+		}
+		PlayerDataSerializer.Serialize();
+
+		Assert.Equal(120, PlayerDataSerializer.GetPlayerData().realCoins);
 	}
 
 	[Fact]
@@ -79,5 +99,16 @@ public class SaveTests : GameTest
 
 		Assert.Equal(12, ValPlayerPrefs.GetInt("PermanentCoins"));
 		Assert.False(ValPlayerPrefs.HasKey("cgls"));
+	}
+
+	[Fact]
+	public void CorruptPermanentEntriesFileLeavesThePrefsUsable()
+	{
+		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "PKeyData.bin"), new byte[] { 1, 2, 3 });
+		// A fresh copy of the game's code starts on this file, as a new session would.
+		Type prefs = new AssemblyLoadContext("NewSession", true).LoadFromAssemblyPath(typeof(ValPlayerPrefs).Assembly.Location).GetType("ValPlayerPrefs");
+
+		prefs.GetMethod("SetInt").Invoke(null, new object[] { "PLANTER_COUNT", 2 });
+		Assert.Equal(2, prefs.GetMethod("GetInt", new[] { typeof(string) }).Invoke(null, new object[] { "PLANTER_COUNT" }));
 	}
 }

@@ -28,6 +28,13 @@ public class SceneChangeTests : PopupTest
 		ForgetLoadedPlayerData();
 		Assert.Equal(15, PlayerDataSerializer.GetPlayerData().realCoins);
 		Assert.Equal(0, PlayerDataSerializer.GetPlayerData().promisedCoins);
+
+		// A wait destroyed while it is waited for no longer holds the overlay.
+		FadeOverlay.FadeToScene("TestTarget");
+		Host.Seconds(1f);
+		Object.Destroy(wait);
+		Host.Seconds(0.5f);
+		Assert.Null(Object.FindObjectOfType<FadeOverlay>());
 	}
 
 	[Fact]
