@@ -52,13 +52,14 @@ public class TutorialHelperTenth : MonoBehaviour
 	private AudioSource audioSource;
 
 	/// <summary>
-	/// Unhooks the static popup events so they stop calling into this destroyed object. The store
-	/// events are unhooked in their own handlers.
+	/// Unhooks the static popup and store events so they stop calling into this destroyed object.
 	/// </summary>
 	void OnDestroy()
 	{
 		MysteryFlowerPopup.mysteryFlowerPopupCreated -= MysteryFlowerPopupCreated;
 		FlowerPickerPopup.flowerPickerPopupCreated -= FlowerPickerPopupCreated;
+		StoreManager.storeVisited -= StoreVisited;
+		StoreManager.storeVisitFailed -= StoreVisitFailed;
 	}
 
 	/// <summary>

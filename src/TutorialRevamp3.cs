@@ -21,6 +21,7 @@ public class TutorialRevamp3 : MonoBehaviour {
     private Vector3 previousCavePosition;
 
 	void OnDestroy () {
+        MapNeighborPopup.mapNeighborPopupCreated -= MapNeighborPopupCreated;
         if (isEnabled) {
             // Leaving the scene while this step is active still moves the save on to step 3, so
             // the step is not replayed.
@@ -91,7 +92,7 @@ public class TutorialRevamp3 : MonoBehaviour {
 			consolidatedBasket.yellowFlower = "Yellow CallaLily";
 
             // The handler is static and unsubscribes itself in MapNeighborPopupCreated, so only
-            // the first popup opened is handled.
+            // the first popup opened is handled; OnDestroy unsubscribes it if none was opened.
             MapNeighborPopup.mapNeighborPopupCreated += MapNeighborPopupCreated;
 
             tapCave.SetActive(false);

@@ -21,6 +21,7 @@ public class TutorialRevamp5 : MonoBehaviour {
     private Vector3 previousMansionPosition;
 
     void OnDestroy() {
+        MapNeighborPopup.mapNeighborPopupCreated -= MapNeighborPopupCreated;
         if (isEnabled) {
             // Leaving the scene while this step is active moves the save on to step 5.
             PlayerDataSerializer.GetPlayerData().currentTutorial = 5;
@@ -85,7 +86,7 @@ public class TutorialRevamp5 : MonoBehaviour {
             consolidatedBasket.yellowAmount = 12;
             consolidatedBasket.yellowFlower = "Yellow CallaLily";
 
-            // Handled once: the handler removes itself on the first popup.
+            // Handled once: the handler removes itself on the first popup, or in OnDestroy.
             MapNeighborPopup.mapNeighborPopupCreated += MapNeighborPopupCreated;
 
             tapMansion.SetActive(false);

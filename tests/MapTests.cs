@@ -253,10 +253,12 @@ public class MapTests : GameTest
 		Assert.Equal(step + 1, PlayerDataSerializer.GetPlayerData().currentTutorial);
 	}
 
-	[Fact]
-	public void LeavingTheMapDuringATutorialStepSavesTheNextStep()
+	[Theory]
+	[InlineData(2)]
+	[InlineData(4)]
+	public void LeavingTheMapDuringATutorialStepSavesTheNextStepAndLeavesNoPopupListener(int step)
 	{
-		AtTutorialStep(2);
+		AtTutorialStep(step);
 		Open();
 
 		Host.PressKey(KeyCode.Escape);
@@ -264,6 +266,7 @@ public class MapTests : GameTest
 
 		Assert.Equal("Garden", Application.loadedLevelName);
 		ForgetLoadedPlayerData();
-		Assert.Equal(3, PlayerDataSerializer.GetPlayerData().currentTutorial);
+		Assert.Equal(step + 1, PlayerDataSerializer.GetPlayerData().currentTutorial);
+		Assert.Null(MapNeighborPopup.mapNeighborPopupCreated);
 	}
 }

@@ -195,4 +195,17 @@ public class TutorialTests : GameTest
 		Open(TutorialManager.Tutorial.BuyNewFlower);
 		Assert.Equal(50, Saved().realCoins);
 	}
+
+	[Fact]
+	public void LeavingAtTheMarketStepLeavesNoHintForAStoreOpenedElsewhere()
+	{
+		Open(TutorialManager.Tutorial.BuyNewFlower);
+		ToTheMarket();
+
+		Host.LoadScene("Map");
+		Host.Frames(1);
+		StoreManager.ShowMerchandising("UnlockAll");
+
+		Assert.Null(At("Camera/MerchandisingController(Clone)/CloseButton/TapWithDarkOverlay(Clone)"));
+	}
 }
