@@ -133,6 +133,9 @@ public class AnimalSpawnController : MonoBehaviour
 			}
 		}
 		
+		if (weightedAnimals.Count == 0)
+			return null;
+		
 		return weightedAnimals[Random.Range(0, weightedAnimals.Count)];
 	}
 	

@@ -285,6 +285,14 @@ public class FlowerColorPicker2 : MonoBehaviour
 		availableSecondaries.Add(Flower.Color.None);
 
 		SetColors(secondarySwatchParent, secondarySwatches, availableSecondaries, false, false);
+
+		// A secondary that the new row locks is not owned with this primary, so it is cleared too.
+		if(secondaryColor != Flower.Color.None && secondarySwatches.Exists(swatch => swatch.GetColor() == secondaryColor && swatch.lockedFrame.activeSelf))
+		{
+			secondaryColor = Flower.Color.None;
+			UpdateFill();
+			UpdateName();
+		}
 	}
 	
 	public void SecondarySwatchClicked(Flower.Color color)

@@ -5,8 +5,7 @@ public class FlowerColorRequirement
 {
     /// <summary>
     /// Picks among undefeated neighbours asking for this colour in any slot; locked ones count only
-    /// when the map or everything is unlocked. The last match in list order wins, not the largest
-    /// count.
+    /// when the map or everything is unlocked. The one asking for the most flowers of it wins.
     /// </summary>
     private static Neighbor GetNeighborWithHighestFlowerRequirement(Flower.Color color)
     {
@@ -32,6 +31,7 @@ public class FlowerColorRequirement
         }
         if (list3.Count > 0)
         {
+            list3.Sort((a, b) => GetNeighborFlowerRequirementCount(a, color).CompareTo(GetNeighborFlowerRequirementCount(b, color)));
             return list3[list3.Count - 1];
         }
         return null;

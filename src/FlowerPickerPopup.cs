@@ -119,9 +119,8 @@ public class FlowerPickerPopup : MonoBehaviour, EscapeKeyHandler {
 			if (plantFlowerPopupShown != null) {
 				this.plantFlowerPopupShown();
 			}
-			// A new handler is added on every confirm opening and none is ever removed here, so
-			// opening the confirm screen again adds another call to FlowerColorSelected.
-			this.plantFlowerPopup.yesClicked += () => {
+			// Replaces any handler of a flower shown before, so Yes plants only this one.
+			this.plantFlowerPopup.yesClicked = () => {
 				this.FlowerColorSelected(flower);
 			};
 		}

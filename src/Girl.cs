@@ -181,15 +181,15 @@ public class Girl : MonoBehaviour
 			Flower flower = FlowerDataManager.GetFlowerWithKey(b.slots[i].flower);
 			if(flower != null)
 			{
-				if(flower.primaryColor != n.colorA || flower.secondaryColor != n.colorA)
+				if(flower.primaryColor == n.colorA || flower.secondaryColor == n.colorA)
 				{
 					aa = true;
 				} 
-				if(flower.primaryColor != n.colorB || flower.secondaryColor != n.colorB)
+				if(flower.primaryColor == n.colorB || flower.secondaryColor == n.colorB)
 				{
 					bb = true;
 				}
-				if(flower.primaryColor != n.colorC || flower.secondaryColor != n.colorC)
+				if(flower.primaryColor == n.colorC || flower.secondaryColor == n.colorC)
 				{
 					cc = true;
 				}

@@ -163,25 +163,25 @@ public class GloomCloud : MonoBehaviour {
         tween.method = UITweener.Method.EaseOut;
         tween.style = UITweener.Style.Once;
 
-        // The colour tweens still ping-pong, now toward gray, with the same timing as Pulse.
+        // The colour tweens go back to gray once, with the same timing as Pulse.
         TweenColorTk2d colorTweenSmall = TweenColorTk2d.Begin(small.gameObject, 1.0f, defaultColor);
         colorTweenSmall.method = UITweener.Method.EaseInOut;
-        colorTweenSmall.style = UITweener.Style.PingPong;
+        colorTweenSmall.style = UITweener.Style.Once;
         colorTweenSmall.delay = 0.2f;
 
         TweenColorTk2d colorTweenMedium = TweenColorTk2d.Begin(medium.gameObject, 1.0f, defaultColor);
         colorTweenMedium.method = UITweener.Method.EaseInOut;
-        colorTweenMedium.style = UITweener.Style.PingPong;
+        colorTweenMedium.style = UITweener.Style.Once;
         colorTweenMedium.delay = 0.2f;
 
         TweenColorTk2d colorTweenLarge = TweenColorTk2d.Begin(large.gameObject, 1.0f, defaultColor);
         colorTweenLarge.method = UITweener.Method.EaseInOut;
-        colorTweenLarge.style = UITweener.Style.PingPong;
+        colorTweenLarge.style = UITweener.Style.Once;
         colorTweenLarge.delay = 0.2f;
 
         TweenColorTk2d colorTweenXLarge = TweenColorTk2d.Begin(xlarge.gameObject, 1.0f, defaultColor);
         colorTweenXLarge.method = UITweener.Method.EaseInOut;
-        colorTweenXLarge.style = UITweener.Style.PingPong;
+        colorTweenXLarge.style = UITweener.Style.Once;
         colorTweenXLarge.delay = 0.2f;
 	}
 	

@@ -70,14 +70,14 @@ public class NeighborBasketSlot : MonoBehaviour
 
     public void ShowFlower()
     {
-        Vector3 scale = new Vector3(0.35f, 0.35f, 0.35f);
-        if (flower.group.category == FlowerGroup.Category.Small)
-            scale *= 0.8f;
-
-        flowerObject.transform.localPosition = Vector3.zero;
-    flowerObject.transform.localScale = scale;
         if(flowerObject != null)
         {
+            Vector3 scale = new Vector3(0.35f, 0.35f, 0.35f);
+            if (flower.group.category == FlowerGroup.Category.Small)
+                scale *= 0.8f;
+
+            flowerObject.transform.localPosition = Vector3.zero;
+            flowerObject.transform.localScale = scale;
             flowerObject.SetActive(true);
             flowerHidden = false;
         }

@@ -124,7 +124,10 @@ public class ExpandedPlotTests : GameTest
 	[Fact]
 	public void TheShearsCutABloomIntoTheBasket()
 	{
+		data.consolidatedBasket.AddAmount(Flower.Color.Yellow, 6);
 		Open(Slot.State.Bloom, Slot.State.Bloom);
+		// Six yellow of the twelve the MANSION asks, the most of any open neighbour.
+		Assert.Equal(0.5f * 0.77f, overlay.expandedPlotBasket.meters[2].fillSprite.ClipRect.height, 3);
 		tk2dClippedSprite fill = overlay.expandedPlotBasket.meters[6].fillSprite;
 		float before = fill.ClipRect.height;
 		Transform pinkSlot = overlay.expandedPlotBasket.slots[6].transform;

@@ -51,6 +51,21 @@ public class FlowerPickerTests : PopupTest
 	}
 
 	[Fact]
+	public void YesPlantsOnlyTheLastFlowerShownForConfirmation()
+	{
+		OpenPicker();
+		int selections = 0;
+		popup.flowerSelected += (p, flower) => selections++;
+
+		TapCell("Blue BellFlower");
+		TapCell("Pink Daisy");
+		Tap(popup.plantFlowerPopup, "YesButton");
+
+		Assert.Equal(1, selections);
+		Assert.Equal("Pink Daisy", selected.key);
+	}
+
+	[Fact]
 	public void LockedCellOpensTheMarket()
 	{
 		string visited = null;
