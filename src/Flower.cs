@@ -87,16 +87,16 @@ public class Flower
             {
                 return this.key;
             }
-            string str = string.Empty;
+            string colorNames = string.Empty;
             if (this.primaryColor != Flower.Color.None)
             {
-                str = str + this.primaryColor.ToString();
+                colorNames = colorNames + this.primaryColor.ToString();
             }
             if (this.secondaryColor != Flower.Color.None)
             {
-                str = str + " " + this.secondaryColor.ToString();
+                colorNames = colorNames + " " + this.secondaryColor.ToString();
             }
-            return (str + " " + this.group.name);
+            return (colorNames + " " + this.group.name);
         }
     }
 
@@ -147,60 +147,60 @@ public class Flower
     /// </summary>
     private GameObject CreateObjectWithPrefab(string prefab)
     {
-        GameObject obj2 = (GameObject) Object.Instantiate(Resources.Load(prefab));
+        GameObject flowerObject = (GameObject) Object.Instantiate(Resources.Load(prefab));
         // GetColorInfo may return null for a colour the group does not define; those parts keep
         // the prefab's own look.
-        ColorInfo colorInfo = this.group.GetColorInfo(this.primaryColor);
-        ColorInfo info2 = this.group.GetColorInfo(this.secondaryColor);
-        foreach (ColorizablePart part in obj2.GetComponentsInChildren<ColorizablePart>(true))
+        ColorInfo primaryColorInfo = this.group.GetColorInfo(this.primaryColor);
+        ColorInfo secondaryColorInfo = this.group.GetColorInfo(this.secondaryColor);
+        foreach (ColorizablePart part in flowerObject.GetComponentsInChildren<ColorizablePart>(true))
         {
-            if ((colorInfo != null) && (part.part == ColorInfo.Part.Primary))
+            if ((primaryColorInfo != null) && (part.part == ColorInfo.Part.Primary))
             {
                 // Yellow and White are not tinted; they swap to dedicated sprites from the WYRS
                 // resource, chosen by suffix.
                 if (this.primaryColor == Flower.Color.Yellow)
                 {
-                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", colorInfo);
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", primaryColorInfo);
                 }
                 else if (this.primaryColor == Flower.Color.White)
                 {
-                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", colorInfo);
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", primaryColorInfo);
                 }
                 else
                 {
-                    part.Colorize(colorInfo);
+                    part.Colorize(primaryColorInfo);
                 }
             }
-            if ((info2 != null) && (part.part == ColorInfo.Part.Secondary))
+            if ((secondaryColorInfo != null) && (part.part == ColorInfo.Part.Secondary))
             {
                 if (this.secondaryColor == Flower.Color.Yellow)
                 {
-                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", info2);
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_y", secondaryColorInfo);
                 }
                 else if (this.secondaryColor == Flower.Color.White)
                 {
-                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", info2);
+                    part.ChangeSprite("Prefabs/Flowers/WYRS", "_w", secondaryColorInfo);
                 }
                 else
                 {
-                    part.Colorize(info2);
+                    part.Colorize(secondaryColorInfo);
                 }
             }
         }
-        return obj2;
+        return flowerObject;
     }
 
     public int GetCost()
     {
-        int costForColor = GetCostForColor(this.primaryColor);
-        int num2 = GetCostForColor(this.secondaryColor);
+        int primaryCost = GetCostForColor(this.primaryColor);
+        int secondaryCost = GetCostForColor(this.secondaryColor);
         // Example: Orange primary plus Green secondary in a Large group gives (100 + 50) * 2 =
         // 300.
         if ((this.group.category == FlowerGroup.Category.Large) || (this.group.category == FlowerGroup.Category.Special))
         {
-            costForColor *= 2;
-            num2 *= 2;
+            primaryCost *= 2;
+            secondaryCost *= 2;
         }
-        return (costForColor + num2);
+        return (primaryCost + secondaryCost);
     }
 }

@@ -35,10 +35,10 @@ public class FlowerCell : MonoBehaviour
     public void SetFlower(Flower _flower)
     {
         this.flower = _flower;
-        GameObject obj2 = this.flower.CreateIcon();
-        obj2.transform.parent = this.iconParent;
-        obj2.transform.localPosition = Vector3.zero;
-        obj2.transform.localScale = Vector3.one;
+        GameObject icon = this.flower.CreateIcon();
+        icon.transform.parent = this.iconParent;
+        icon.transform.localPosition = Vector3.zero;
+        icon.transform.localScale = Vector3.one;
         string text = this.flower.name;
         // Names wider than 160 units fall back to the group name alone so the label fits the tile.
         if (this.nameLabel.GetEstimatedMeshBoundsForString(text).size.x > 160f)

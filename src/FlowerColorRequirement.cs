@@ -13,7 +13,7 @@ public class FlowerColorRequirement
         bool flag2 = PlayerDataSerializer.GetPlayerData().unlockMap || (PlayerDataSerializer.GetPlayerData().unlockAll == unlockAll);
         List<Neighbor> allNeighbors = NeighborDataManager.GetAllNeighbors();
         List<string> defeatedNeighbors = PlayerDataSerializer.GetPlayerData().defeatedNeighbors;
-        List<Neighbor> list3 = new List<Neighbor>();
+        List<Neighbor> candidates = new List<Neighbor>();
         for (int i = 0; i < allNeighbors.Count; i++)
         {
             Neighbor item = allNeighbors[i];
@@ -21,18 +21,18 @@ public class FlowerColorRequirement
             {
                 if ((item.colorA == color) || (item.colorB == color))
                 {
-                    list3.Add(item);
+                    candidates.Add(item);
                 }
                 else if (item.colorC == color)
                 {
-                    list3.Add(item);
+                    candidates.Add(item);
                 }
             }
         }
-        if (list3.Count > 0)
+        if (candidates.Count > 0)
         {
-            list3.Sort((a, b) => GetNeighborFlowerRequirementCount(a, color).CompareTo(GetNeighborFlowerRequirementCount(b, color)));
-            return list3[list3.Count - 1];
+            candidates.Sort((a, b) => GetNeighborFlowerRequirementCount(a, color).CompareTo(GetNeighborFlowerRequirementCount(b, color)));
+            return candidates[candidates.Count - 1];
         }
         return null;
     }
@@ -81,6 +81,6 @@ public class FlowerColorRequirement
         {
             neighborFlowerRequirementCount = 1;
         }
-        return Mathf.Clamp01(((float) amount) / ((float) neighborFlowerRequirementCount));
+        return Mathf.Clamp01(((float) amount) / neighborFlowerRequirementCount);
     }
 }

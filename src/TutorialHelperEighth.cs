@@ -98,15 +98,15 @@ public class TutorialHelperEighth : MonoBehaviour
 		playerData.garden = new Garden();
 		playerData.basket = new Basket();
 
-		Plot plot = playerData.garden.sector1.plot1;
+		Plot plot1 = playerData.garden.sector1.plot1;
 		Plot plot2 = playerData.garden.sector1.plot2;
-		Plot plot3 = playerData.garden.sector1.plot4;
+		Plot plot4 = playerData.garden.sector1.plot4;
 
-		plot.flower = "Pink Daisy";
+		plot1.flower = "Pink Daisy";
 		for (int index = 0; index < 6; ++index)
 		{
-			plot.GetSlot(index).flower = plot.flower;
-			plot.GetSlot(index).state = Slot.State.Bud;
+			plot1.GetSlot(index).flower = plot1.flower;
+			plot1.GetSlot(index).state = Slot.State.Bud;
 		}
 
 		plot2.flower = "Blue BellFlower";
@@ -116,17 +116,17 @@ public class TutorialHelperEighth : MonoBehaviour
 			plot2.GetSlot(index).state = Slot.State.Bud;
 		}
 
-		plot3.flower = "Yellow CallaLily";
+		plot4.flower = "Yellow CallaLily";
 		for (int index = 0; index < 6; ++index)
 		{
-			plot3.GetSlot(index).flower = plot3.flower;
-			plot3.GetSlot(index).state = Slot.State.Bud;
+			plot4.GetSlot(index).flower = plot4.flower;
+			plot4.GetSlot(index).state = Slot.State.Bud;
 		}
 
 		// Puts six of each planted flower into basket slots 0 to 2, matching slot1 to slot3.
-		playerData.basket.SetFlowerToSlot(plot.flower, 0, 6);
+		playerData.basket.SetFlowerToSlot(plot1.flower, 0, 6);
 		playerData.basket.SetFlowerToSlot(plot2.flower, 1, 6);
-		playerData.basket.SetFlowerToSlot(plot3.flower, 2, 6);
+		playerData.basket.SetFlowerToSlot(plot4.flower, 2, 6);
 
 		SceneDataManager.Set("SelectedNeighbor", NeighborDataManager.GetAllNeighbors()[1].key);
 		// The scene reads a copy of the basket, so later changes to playerData.basket don't reach

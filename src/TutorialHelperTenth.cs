@@ -187,17 +187,17 @@ public class TutorialHelperTenth : MonoBehaviour
 		playerData.garden = new Garden();
 		playerData.basket = new Basket();
 
-		Plot plot = playerData.garden.sector1.plot1;
+		Plot plot1 = playerData.garden.sector1.plot1;
 		Plot plot2 = playerData.garden.sector1.plot2;
 		// Uses plot4, not plot3, so plot3 stays empty for the plant-flower step.
-		Plot plot3 = playerData.garden.sector1.plot4;
+		Plot plot4 = playerData.garden.sector1.plot4;
 
-		plot.flower = "Pink Daisy";
+		plot1.flower = "Pink Daisy";
 		// Fills all six slots of the plot with buds of its flower.
 		for (int index = 0; index < 6; ++index)
 		{
-			plot.GetSlot(index).flower = plot.flower;
-			plot.GetSlot(index).state = Slot.State.Bud;
+			plot1.GetSlot(index).flower = plot1.flower;
+			plot1.GetSlot(index).state = Slot.State.Bud;
 		}
 
 		plot2.flower = "Blue BellFlower";
@@ -207,11 +207,11 @@ public class TutorialHelperTenth : MonoBehaviour
 			plot2.GetSlot(index).state = Slot.State.Bud;
 		}
 
-		plot3.flower = "Yellow CallaLily";
+		plot4.flower = "Yellow CallaLily";
 		for (int index = 0; index < 6; ++index)
 		{
-			plot3.GetSlot(index).flower = plot3.flower;
-			plot3.GetSlot(index).state = Slot.State.Bud;
+			plot4.GetSlot(index).flower = plot4.flower;
+			plot4.GetSlot(index).state = Slot.State.Bud;
 		}
 
 		playerData.flowers.Add("Pink Daisy");
