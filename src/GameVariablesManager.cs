@@ -32,8 +32,8 @@ public class GameVariablesManager
 	// Loads all the game variable keys and their values from Resources/Definitions/GameVariableDefinitions.json.
 	private static void LoadDefinition(string path)
 	{
-		TextAsset	textCampaigns = Resources.Load(path) as TextAsset;
-		List<GameVariableEntry> variables = Json.DeserializeList<GameVariableEntry>(textCampaigns.text);
+		TextAsset	definitionsAsset = Resources.Load(path) as TextAsset;
+		List<GameVariableEntry> variables = Json.DeserializeList<GameVariableEntry>(definitionsAsset.text);
 		for (int i = 0; i < variables.Count; i ++) {
 			// The whole list is rebuilt into the map on every pass, and a duplicate ID makes
 			// ToDictionary throw.

@@ -175,7 +175,7 @@ public class Girl : MonoBehaviour
 			return -1;
 		}
 		
-		bool aa = false, bb = false, cc = false;
+		bool hasColorA = false, hasColorB = false, hasColorC = false;
 		for(int i = 0; i < b.slots.Length; i++)
 		{
 			Flower flower = FlowerDataManager.GetFlowerWithKey(b.slots[i].flower);
@@ -183,29 +183,29 @@ public class Girl : MonoBehaviour
 			{
 				if(flower.primaryColor == n.colorA || flower.secondaryColor == n.colorA)
 				{
-					aa = true;
+					hasColorA = true;
 				} 
 				if(flower.primaryColor == n.colorB || flower.secondaryColor == n.colorB)
 				{
-					bb = true;
+					hasColorB = true;
 				}
 				if(flower.primaryColor == n.colorC || flower.secondaryColor == n.colorC)
 				{
-					cc = true;
+					hasColorC = true;
 				}
 			}
 		}
 		
 		int amt = 0;
-		if(aa)
+		if(hasColorA)
 		{
 			amt++;
 		}
-		if(bb)
+		if(hasColorB)
 		{
 			amt++;
 		}
-		if(cc)
+		if(hasColorC)
 		{
 			amt++;
 		}
@@ -222,7 +222,7 @@ public class Girl : MonoBehaviour
 			return -1;
 		}
 		
-		int aa = 0;
+		int wrongFlowers = 0;
 		// Counts basket flowers whose primary and secondary colours match none of the neighbour's
 		// three colours.
 		for(int i = 0; i < b.slots.Length; i++)
@@ -233,10 +233,10 @@ public class Girl : MonoBehaviour
 				flower.primaryColor != n.colorB && flower.secondaryColor != n.colorB &&
 				flower.primaryColor != n.colorC && flower.secondaryColor != n.colorC)
 			{
-				aa++;
+				wrongFlowers++;
 			}
 		}
-		return aa;
+		return wrongFlowers;
 	}
 	
 	private string GetNeverBeenPlantedFlower()

@@ -44,15 +44,15 @@ public class GloomCloud : MonoBehaviour {
 
         // Both particle objects are parented to the cloud at z -5 so they follow it and draw in
         // front of the sprites.
-        GameObject freezeParticlePrefab = GameObject.Instantiate(Resources.Load("Particles/NeighborGame/GloomCloud_Freeze", typeof(GameObject))) as GameObject;
-        freezeParticlePrefab.transform.parent = gameObject.transform;
-        freezeParticlePrefab.transform.localPosition = new Vector3(0, 0, -5);
-        freezeParticleEmitter = freezeParticlePrefab.GetComponent<ParticleSystem>();
+        GameObject freezeParticleObject = GameObject.Instantiate(Resources.Load("Particles/NeighborGame/GloomCloud_Freeze", typeof(GameObject))) as GameObject;
+        freezeParticleObject.transform.parent = gameObject.transform;
+        freezeParticleObject.transform.localPosition = new Vector3(0, 0, -5);
+        freezeParticleEmitter = freezeParticleObject.GetComponent<ParticleSystem>();
 
-        GameObject unfreezeParticlePrefab = GameObject.Instantiate(Resources.Load("Particles/NeighborGame/GloomCloud_Unfreeze", typeof(GameObject))) as GameObject;
-        unfreezeParticlePrefab.transform.parent = gameObject.transform;
-        unfreezeParticlePrefab.transform.localPosition = new Vector3(0, 0, -5);
-        unfreezeParticleEmitter = unfreezeParticlePrefab.GetComponent<ParticleSystem>();
+        GameObject unfreezeParticleObject = GameObject.Instantiate(Resources.Load("Particles/NeighborGame/GloomCloud_Unfreeze", typeof(GameObject))) as GameObject;
+        unfreezeParticleObject.transform.parent = gameObject.transform;
+        unfreezeParticleObject.transform.localPosition = new Vector3(0, 0, -5);
+        unfreezeParticleEmitter = unfreezeParticleObject.GetComponent<ParticleSystem>();
 	}
 
 	void LateUpdate() {

@@ -29,8 +29,8 @@ public class HolyGrail : MonoBehaviour {
 			float normalizedTime = timeElapsed / starDuration;
 			// Scale grows 6 units per unit of normalized time, e.g. 0.5 gives 3 and 1.5 gives 9,
 			// staying under the lerp cap of 10.
-			float startScale = Mathf.Lerp(0.0f, 10.0f, normalizedTime * 0.6f);
-			star.transform.localScale = new Vector3(startScale, startScale, Mathf.Clamp01(normalizedTime));
+			float starScale = Mathf.Lerp(0.0f, 10.0f, normalizedTime * 0.6f);
+			star.transform.localScale = new Vector3(starScale, starScale, Mathf.Clamp01(normalizedTime));
 
 			float angle = normalizedTime * 270;
 			star.transform.localEulerAngles = new Vector3(0, 0, angle);

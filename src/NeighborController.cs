@@ -50,14 +50,14 @@ public class NeighborController : MonoBehaviour
 		bool firstVisit = (PlayerDataSerializer.GetPlayerData().neighborVisits <= 0);
 		// True when all three required colors are present; only then does the visit count and the
 		// game starts normally.
-		bool showColorsMissing = true;
+		bool hasAllColors = true;
 		if (!HasColor(playerBasket, neighbor.colorA) || !HasColor(playerBasket, neighbor.colorB) || !HasColor(playerBasket, neighbor.colorC))
 		{
-			showColorsMissing = false;
+			hasAllColors = false;
 			ShowMissingColorsPopup(neighbor.colorA, neighbor.colorB, neighbor.colorC);
 		}
 		
-		if (showColorsMissing)
+		if (hasAllColors)
 		{
 			PlayerDataSerializer.GetPlayerData().neighborVisits++;
 		}
@@ -71,7 +71,7 @@ public class NeighborController : MonoBehaviour
 		float colorValueC = FlowerRequirement.GetPercentageOfRequiredColor(neighbor, neighbor.colorC);
 		float dividerValue = FlowerRequirement.GetDividerValue(neighbor);
 
-		gameController.Setup(neighbor, playerBasket, bg, showColorsMissing, firstVisit, needleValue, colorValueA, colorValueB, colorValueC, dividerValue);
+		gameController.Setup(neighbor, playerBasket, bg, hasAllColors, firstVisit, needleValue, colorValueA, colorValueB, colorValueC, dividerValue);
 		gameController.playerWon += new NeighborGameController.PlayerWon(PlayerWon);
 		gameController.playerLost += new NeighborGameController.PlayerLost(PlayerLost);
 		

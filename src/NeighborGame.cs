@@ -36,12 +36,12 @@ public class NeighborGame {
 	
 	public class Cloud {
 		
-		static int c = 0;
+		static int createdCount = 0;
 		private int hp;
 		
 		public Cloud (int _hp) {
 			hp = _hp;
-			c ++;
+			createdCount ++;
 		}
 		
 		public int GetHP () {

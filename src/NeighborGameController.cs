@@ -485,20 +485,20 @@ public class NeighborGameController : MonoBehaviour
 				}
 			}
 			
-			bool key1 = false;
-			bool key2 = false;
+			bool allLanesHaveClouds = false;
+			bool eitherLaneHasClouds = false;
 			if (regionClouds [region].Count > 0) {
 				if (otherRegion == null || (otherRegion != null && regionClouds [otherRegion].Count > 0)) {
-					key1 = true;
+					allLanesHaveClouds = true;
 				}
 			}
 			if (otherRegion != null) {
 				if (regionClouds [region].Count > 0 || regionClouds [otherRegion].Count > 0) {
-					key2 = true;
+					eitherLaneHasClouds = true;
 				}
 			}
 			
-			if (key1 || key2) {
+			if (allLanesHaveClouds || eitherLaneHasClouds) {
 				regions.Add (region);
 				attackTypes.Add (NeighborGame.AttackType.Dissolve);
 

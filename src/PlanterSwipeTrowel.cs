@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PlanterSwipeTrowel : PlanterStep
 {
-    private const float seedlingPercentage = 0.2f;
+    private const float dirtTweenDuration = 0.2f;
 
     public Transform hole;
     public BoxCollider holeBounds;
@@ -98,7 +98,7 @@ public class PlanterSwipeTrowel : PlanterStep
         dirt.DisablePickUp();
 
         Vector3 to = from + direction * 120.0f;
-        TweenPosition tween = TweenPosition.Begin(dirt.gameObject, seedlingPercentage, to);
+        TweenPosition tween = TweenPosition.Begin(dirt.gameObject, dirtTweenDuration, to);
         tween.from = from;
         tween.method = UITweener.Method.EaseOut;
 
