@@ -34,19 +34,19 @@ public class Flower
         switch (color)
         {
             case Flower.Color.Red:
-                return 0x19;
+                return 25;
             case Flower.Color.Orange:
                 return 100;
             case Flower.Color.Yellow:
-                return 0x19;
+                return 25;
             case Flower.Color.Green:
                 return 50;
             case Flower.Color.Blue:
-                return 0x19;
+                return 25;
             case Flower.Color.Purple:
                 return 100;
             case Flower.Color.Pink:
-                return 0x19;
+                return 25;
         }
         return 0;
     }

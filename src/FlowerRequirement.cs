@@ -18,11 +18,11 @@ public class FlowerRequirement {
 	// Returns the normalized f [0,1] of how full the meter is.
 	public static float GetNeedleValue(Neighbor neighbor) {
 		// What percentage of each damage type is finished
-		float colorA = Mathf.Clamp01(GetFlowerDamage(neighbor.colorA) / (float)neighbor.colorAMaxDamage);
+		float colorA = Mathf.Clamp01(GetFlowerDamage(neighbor.colorA) / neighbor.colorAMaxDamage);
 		// Each color's progress toward its max damage is capped at 1, so extra damage in one color
 		// can't make up for another.
-		float colorB = Mathf.Clamp01(GetFlowerDamage(neighbor.colorB) / (float)neighbor.colorBMaxDamage);
-		float colorC = Mathf.Clamp01(GetFlowerDamage(neighbor.colorC) / (float)neighbor.colorCMaxDamage);
+		float colorB = Mathf.Clamp01(GetFlowerDamage(neighbor.colorB) / neighbor.colorBMaxDamage);
+		float colorC = Mathf.Clamp01(GetFlowerDamage(neighbor.colorC) / neighbor.colorCMaxDamage);
 		if (colorA >= 1.0f && colorB >= 1.0f && colorC >= 1.0f) {
 			return 1.0f;
 		}
@@ -33,13 +33,13 @@ public class FlowerRequirement {
 		// half of its min gives (0.2+0.2+0.2)/3 = 0.2.
 		if (!MeetsMinimumFlowerRequirement(neighbor)) {
 			colorA = Mathf.Clamp01(
-				GetFlowerDamage(neighbor.colorA) / (float)neighbor.colorAMinDamage
+				GetFlowerDamage(neighbor.colorA) / neighbor.colorAMinDamage
 			) * neighbor.meterDividerPercentage;
 			colorB = Mathf.Clamp01(
-				GetFlowerDamage(neighbor.colorB) / (float)neighbor.colorBMinDamage
+				GetFlowerDamage(neighbor.colorB) / neighbor.colorBMinDamage
 			) * neighbor.meterDividerPercentage;
 			colorC = Mathf.Clamp01(
-				GetFlowerDamage(neighbor.colorC) / (float)neighbor.colorCMinDamage
+				GetFlowerDamage(neighbor.colorC) / neighbor.colorCMinDamage
 			) * neighbor.meterDividerPercentage;
             // The lower clamp of 0 only rules out negatives; the value has no upper clamp.
             dividerValue = 0.0f;
@@ -73,11 +73,11 @@ public class FlowerRequirement {
 		// The checks run in A, B, C order, so a color listed twice uses the first matching max.
 		// This value is not clamped and can go above 1.
 		if (neighbor.colorA == color) {
-			return GetFlowerDamage(color) / (float)neighbor.colorAMaxDamage;
+			return GetFlowerDamage(color) / neighbor.colorAMaxDamage;
 		} else if (neighbor.colorB == color) {
-			return GetFlowerDamage(color) / (float)neighbor.colorBMaxDamage;
+			return GetFlowerDamage(color) / neighbor.colorBMaxDamage;
 		} else if (neighbor.colorC == color) {
-			return GetFlowerDamage(color) / (float)neighbor.colorCMaxDamage;
+			return GetFlowerDamage(color) / neighbor.colorCMaxDamage;
 		} else {
 			return 0.0f;
 		}

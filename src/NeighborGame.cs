@@ -254,13 +254,13 @@ public class NeighborGame {
 	
 	public void PlayerTurn (Region regions, AttackType attackType, int damage) {
 		// Regions is a bit mask, so one turn can hit any combination of A, B and C.
-		if ((1 & (int)regions) == 1) {
+		if ((regions & Region.A) == Region.A) {
 			ProcessAttackInRegion (Region.A, attackType, damage);
 		}
-		if ((2 & (int)regions) == 2) {
+		if ((regions & Region.B) == Region.B) {
 			ProcessAttackInRegion (Region.B, attackType, damage);
 		}
-		if ((4 & (int)regions) == 4) {
+		if ((regions & Region.C) == Region.C) {
 			ProcessAttackInRegion (Region.C, attackType, damage);
 		}
 	}

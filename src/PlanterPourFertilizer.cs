@@ -100,7 +100,7 @@ public class PlanterPourFertilizer : PlanterStep
             // as fertilizerParent's children.
             Bounds bounds = new Bounds(boundsCollider.center, boundsCollider.size);
 
-            int count = Mathf.Clamp(10, 0, int.MaxValue);
+            int count = 10;
 
             for (int index = 0; index < count; ++index)
             {

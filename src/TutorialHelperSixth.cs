@@ -171,7 +171,7 @@ public class TutorialHelperSixth : MonoBehaviour
 			PlayerData playerData = PlayerDataSerializer.GetPlayerData();
 			// Saved only after the third plot closes; leaving earlier keeps step 5, since
 			// OnDestroy here saves nothing.
-			playerData.currentTutorial = 6;
+			playerData.currentTutorial = TutorialManager.Tutorial.Cloud_PlayMinigame;
 			PlayerDataSerializer.Serialize();
 		}
 	}
