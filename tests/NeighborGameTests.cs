@@ -18,7 +18,7 @@ public class NeighborGameTests : GameTest
 		game.cloudCreated += (region, cloud, index) => events.Add("created " + region + index + " hp" + cloud.GetHP());
 		game.cloudAdvanced += (region, cloud, from, to) => { if (cloud != null) events.Add("advanced " + region + from + ">" + to); };
 		game.cloudPushedBack += (region, cloud, from, to) => events.Add("pushed " + region + from + ">" + to);
-		game.cloudMerged += (region, cloud, clouds2) => events.Add("merged " + region + " " + clouds2.Count + " hp" + cloud.GetHP());
+		game.cloudMerged += (region, cloud, merged) => events.Add("merged " + region + " " + merged.Count + " hp" + cloud.GetHP());
 		game.cloudAttacked += (region, cloud, damage, destroyed) => events.Add("attacked " + region + " " + damage + (destroyed ? " destroyed" : ""));
 		return game;
 	}

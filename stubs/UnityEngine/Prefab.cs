@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): builds a prefab template (in no scene, never awake) from the JSON format in DESIGN.md.
+// Stand-in for the Unity engine (UnityEngine): builds a prefab template (in no scene, never awake) from the JSON format of the prefabs in Resources/.
 using System;
 using System.Collections;
 using System.Collections.Generic;
